@@ -1,0 +1,8 @@
+namespace Talvono.Messages;
+
+/// <summary>
+/// Carries no data; the message type alone signals the request.
+/// </summary>
+public class HideMiscViewMessage : MessageBase
+{
+}

@@ -1,0 +1,31 @@
+using Microsoft.FSharp.Core;
+using Talvono.Core;
+using Talvono.Core.Interop.ProjectTypes;
+using Talvono.Features;
+
+namespace Talvono.ViewModels.Explorer.PerfTest;
+
+/// <summary>
+/// Multi-selection of performance-test folders. Export packs the selected folders into one zip
+/// through the perf-test sharing routine.
+/// </summary>
+public class MultiNodePerfTestFolders : MultiNodeFolder
+{
+    public MultiNodePerfTestFolders(IExplorerItem[] items, ClientGroup client) : base(items, client)
+    {
+    }
+
+    protected override FSharpResult<string, Exception> CreateZipShare(
+        IOs io, string zipFile, string[] folders, ClientGroup client)
+    {
+        var share = new SharingFeature();
+        return share.ShareFoldersPerfTests(Io, zipFile, folders, _client);
+    }
+
+    /// <summary>
+    /// This override does nothing and does not call the base folder initialisation.
+    /// </summary>
+    public override void Init()
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using Talvono.Core.PerfMetrics;
+
+namespace Talvono.ViewModels.Tabs.Grpc.PerfTest;
+
+public class AvailabilityVsTimeChartViewModel() : BaseTimeChartViewModel("Availability %", "%")
+{
+    protected override void OnPerfResultsReceived(AllMetrics mc)
+    {
+        // Skipped when there are no OK calls, which avoids a division by zero.
+        if (mc.OKCount.Value==0) return;
+        
+        lock (Sync)
+        {
+            // For example 200 OK and 10 errors gives (200 - 10) / 200 * 100 = 95.
+            var avail = (mc.OKCount.Value - mc.ErrorCount.Value) / mc.OKCount.Value * 100;
+            avail = Math.Round(avail, 2, MidpointRounding.AwayFromZero);
+            var metric = new Metric("Availability", avail, "%");
+            ShowMetric(metric, mc.Elapsed);
+        }
+    }
+}

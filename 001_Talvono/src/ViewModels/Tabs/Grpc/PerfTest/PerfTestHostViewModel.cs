@@ -1,0 +1,64 @@
+using System;
+using System.Reflection;
+using Talvono.Core;
+using Talvono.Core.Interop.ProjectTypes;
+using Talvono.Grpc;
+using Talvono.ViewModels.Explorer;
+
+namespace Talvono.ViewModels.Tabs.Grpc.PerfTest;
+
+public class PerfTestHostViewModel : ViewModelBase
+{
+    bool _isLoaded;
+
+    public PerfTestHostViewModel(MethodInfo mi, string testFile, ClientGroup cg, IExplorerItem item)
+    {
+        // Only unary, server streaming and client streaming methods are supported; any other
+        // method type throws when the host is created.
+        var methodType = GrpcMethod.getMethodType(mi);
+
+        if (methodType == MethodType.Unary)
+        {
+            var test = new UnaryPerfTestViewModel(mi, testFile, cg);
+            TestType = test;
+        }
+        else if (methodType == MethodType.ServerStreaming)
+        {
+            var test = new ServerStreamingPerfTestViewModel(mi, testFile, cg);
+            TestType = test;
+        }
+        else if (methodType == MethodType.ClientStreaming)
+        {
+            var test = new ClientStreamingPerfTestViewModel(mi, testFile, cg);
+            TestType = test;
+        }
+        else
+        {
+            throw new NotImplementedException();
+        }
+
+        // Mirrors the test's busy state on the host.
+        TestType.SubscribeTo(x => x.IsBusy, vm => { IsBusy = vm.IsBusy; });
+    }
+
+    public GrpcPerfTestViewModelBase TestType { get; }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        TestType?.Dispose();
+        // Resumes the log when the tab closes, so logging is not left paused after a test.
+        Io.Log.Resume();
+    }
+
+    public void Init()
+    {
+        // Runs only once; later calls return early, so results and charts are not built again.
+        Exec(() =>
+        {
+            if (_isLoaded) return;
+            _isLoaded = true;
+            TestType.Init();
+        });
+    }
+}

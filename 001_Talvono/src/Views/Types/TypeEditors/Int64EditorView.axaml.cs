@@ -1,0 +1,15 @@
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+
+namespace Talvono.Views.Types.TypeEditors;
+
+public partial class Int64EditorView : UserControl
+{
+    /// <summary>
+    /// Input limits come from the paired XAML number box, not this class.
+    /// </summary>
+    public Int64EditorView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,22 @@
+using System.Text;
+
+namespace Talvono.Core.Cs.Reporting.HtmlReport;
+
+/// <summary>
+/// Output without HTML encoding; callers must pass well-formed markup.
+/// </summary>
+public class HtmlRaw  : IReportRawItem {
+    private StringBuilder builder;
+
+    public object Raw { get; set; }
+
+    public static HtmlRaw Create(object raw, StringBuilder sb) {
+        // Null is stored as "<null>" and stored unencoded, so a browser treats it as a tag.
+        raw = raw == null ? "<null>" : raw.ToString();
+        return new HtmlRaw { Raw = raw, builder = sb };
+    }
+
+    public void Build() {
+        builder.Append(Raw.ToString());
+    }
+}

@@ -1,0 +1,29 @@
+using System.Text;
+using System.Web;
+
+namespace Talvono.Core.Cs.Reporting.HtmlReport;
+
+/// <summary>
+/// Inline HTML-encoded text, optionally coloured.
+/// </summary>
+public class HtmlString : IReportStringItem {
+    private StringBuilder builder;
+
+    public string Foreground { get; private set; }
+
+    public string Text { get; private set; }
+
+    public static HtmlString Create(string text, StringBuilder sb, string foregound = "") {
+        text = text ?? "";
+        return new HtmlString { Text = text, builder = sb, Foreground = foregound };
+    }
+
+    public void Build() {
+        // A colour wraps the text in a div, which breaks the line where plain text would stay
+        // inline.
+        if (string.IsNullOrWhiteSpace(Foreground))
+            builder.Append(HttpUtility.HtmlEncode(Text));
+        else
+            builder.Append($"<div style=\"color: {Foreground}\">{HttpUtility.HtmlEncode(Text)}</div>");
+    }
+}

@@ -251,7 +251,7 @@ public sealed class Db : IDatabase
                     .ToList();
             }
 
-            return nameResults.Concat(dscResults).DistinctBy(s => s.Id).OrderBy(d =>
+            return nameResults.Concat(dscResults).Where(s => !s.IsDeleted | includeDeleted).DistinctBy(s => s.Id).OrderBy(d =>
                 d.Name).AsEnumerable().Take(count).ToList();
         }
     }

@@ -34,7 +34,7 @@ public sealed class DbFile
         Predicate<string>? filter = null)
     {
         var fileId = GetFileId("", svclientId, svcClientMethodId);
-        var found = this.db!.FileStorage.Find(fileId)
+        var found = this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
             .Where(f => filter == null || filter.Invoke(f.Filename))
             .ToList();
         return found;
@@ -44,7 +44,7 @@ public sealed class DbFile
         Predicate<string>? filter = null)
     {
         var fileId = GetFileId("", svclientId);
-        var found = this.db!.FileStorage.Find(fileId)
+        var found = this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
             .Where(f => filter == null || filter.Invoke(f.Filename))
             .ToList();
         return found;
@@ -53,7 +53,7 @@ public sealed class DbFile
     public List<LiteFileInfo<string>> Find(Predicate<string>? filter = null)
     {
         var fileId = GetFileId("");
-        var found = this.db!.FileStorage.Find(fileId)
+        var found = this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
             .Where(f => filter == null || filter.Invoke(f.Filename))
             .ToList();
         return found;

@@ -1,0 +1,9 @@
+namespace Talvono.Core.Cs.Diff;
+
+public enum DiffStatus
+{
+    Same,
+    Modified,
+    Added,
+    Removed
+}

@@ -1,0 +1,8 @@
+namespace Talvono.Core.Cs.Reporting;
+
+/// <summary>
+/// A numbered list of items
+/// </summary>
+public interface IReportOrderedList : IReportItemContainer, IReportItem
+{
+}

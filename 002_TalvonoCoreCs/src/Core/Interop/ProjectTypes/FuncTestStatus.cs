@@ -1,0 +1,8 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public enum FuncTestStatus
+{
+    Draft,
+    Passed,
+    Failed
+}

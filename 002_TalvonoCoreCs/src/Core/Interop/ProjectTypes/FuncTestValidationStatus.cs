@@ -1,0 +1,8 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public enum FuncTestValidationStatus
+{
+    Passed,
+    Failed,
+    Ignored
+}

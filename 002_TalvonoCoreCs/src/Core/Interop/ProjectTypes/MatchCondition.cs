@@ -1,0 +1,7 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public enum MatchCondition
+{
+    IsEqualTo,
+    Exists
+}

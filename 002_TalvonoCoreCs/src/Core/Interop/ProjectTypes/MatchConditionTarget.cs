@@ -1,0 +1,7 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public enum MatchConditionTarget
+{
+    Response,
+    ResponseStream
+}

@@ -1,0 +1,8 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public enum PerfLoadType
+{
+    Const,
+    RampUpLinear,
+    Burst
+}

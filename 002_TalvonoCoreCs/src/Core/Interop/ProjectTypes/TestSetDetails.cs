@@ -1,0 +1,3 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public record TestSetDetails(string Name, string Description, bool RunSequentially);

@@ -1,0 +1,3 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public record TestSetFileParam(string File, bool IsActive);

@@ -1,0 +1,8 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public enum TestSetStatus
+{
+    Unknown,
+    Passed,
+    Failed
+}

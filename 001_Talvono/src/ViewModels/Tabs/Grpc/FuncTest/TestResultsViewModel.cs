@@ -117,7 +117,7 @@ public class TestResultsViewModel : ViewModelBase
             Diff = diff;
             // Only sections whose status differs from Unmodified count as diffs. For example, 5
             // sections with 2 changed gives "Diffs found : 2" and a Failed row.
-            var diffCount = diff.Sections.Count(s => s.Status != RowStatus.Unmodified);
+            var diffCount = diff.Sections.Count(s => s.Status != DiffStatus.Same);
             // The command captures this run's diff, so reopening it later still shows these
             // results even after Diff is replaced.
             var showDiffCmd = CreateCommand(() =>

@@ -1,0 +1,3 @@
+namespace Talvono.Core.Licensing;
+
+public class InvalidLicenseException(string message) : Exception(message);

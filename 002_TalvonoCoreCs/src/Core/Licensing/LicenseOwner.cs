@@ -1,0 +1,10 @@
+namespace Talvono.Core.Licensing;
+
+public class LicenseOwner
+{
+    public string Name { get; init; } = "";
+
+    public string Email { get; init; } = "";
+
+    public string Company { get; init; } = "";
+}

@@ -7,4 +7,9 @@ public interface IFileIo
     void WriteAllText(string path, string text);
 
     bool Exists(string path);
+
+    /// <summary>
+    /// Copies a file, replacing the destination.
+    /// </summary>
+    void Copy(string source, string destination);
 }

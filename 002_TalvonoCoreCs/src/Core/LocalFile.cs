@@ -7,4 +7,6 @@ public class LocalFile : IFileIo
     public void WriteAllText(string path, string text) => File.WriteAllText(path, text);
 
     public bool Exists(string path) => File.Exists(path);
+
+    public void Copy(string source, string destination) => File.Copy(source, destination, true);
 }

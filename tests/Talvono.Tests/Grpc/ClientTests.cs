@@ -7,7 +7,7 @@ namespace Talvono.Tests.Grpc;
 
 public class ClientTests : IDisposable
 {
-    private static readonly string Protos = FindProtos();
+    private static readonly string Protos = StubProtos.Dir;
 
     private readonly string _root = Path.Combine(Path.GetTempPath(), "talvono-tests-" + Guid.NewGuid().ToString("N"));
     private readonly LocalOs _io;
@@ -100,16 +100,5 @@ public class ClientTests : IDisposable
             .Select(m => m.Name).ToArray();
         await ClientStructure.addClient(_io, _project, name, service, protoOrUrl, "", sources, dll, methods);
         return methods;
-    }
-
-    private static string FindProtos()
-    {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            var protos = Path.Combine(dir.FullName, "stubs", "GrpcTestServer", "Protos");
-            if (Directory.Exists(protos)) return protos;
-        }
-
-        throw new DirectoryNotFoundException("stubs/GrpcTestServer/Protos");
     }
 }

@@ -1,5 +1,4 @@
 using Avalonia.Controls;
-using Talvono.Core.Extensions;
 using Talvono.ViewModels;
 
 namespace Talvono.Views;
@@ -23,7 +22,7 @@ public partial class MainWindow : Window
                 // 3* and * apply.
                 double lowerTabRowHeight = 2;
                 double upperTabRowHeight = 1;
-                vm.MainMenu.SubscribeTo(
+                vm.SubscribeTo(
                     v => ((MainWindowViewModel)v).MainMenu.CanShowMiscView,
                     (ViewModelBase v) =>
                     {
@@ -50,7 +49,7 @@ public partial class MainWindow : Window
                 #region Left Menu
 
                 double selectedMenuColumnWidth = 1;
-                vm.MainMenu.SubscribeTo(
+                vm.SubscribeTo(
                     v => ((MainWindowViewModel)v).MainMenu.HasSelection,
                     (ViewModelBase v) =>
                     {

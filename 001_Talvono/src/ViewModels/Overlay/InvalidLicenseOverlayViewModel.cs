@@ -5,6 +5,7 @@ using Avalonia.Interactivity;
 using Talvono.Core;
 using Talvono.Core.Infra.Actors;
 using Talvono.Core.Licensing;
+using Talvono.Features;
 using Talvono.Messages;
 using Talvono.Utils;
 
@@ -24,7 +25,7 @@ public class InvalidLicenseOverlayViewModel : ViewModelBase, IOverlayViewModel
 
     private async Task OnLoadLicense()
     {
-        (bool selected, var files) = await DialogUtils.OpenFile("Open license file", "FintX (*.lic)", new[] { "*" + Ext.licExt }, false);
+        (bool selected, var files) = await DialogUtils.OpenFile("Open license file", "Talvono (*.lic)", new[] { "*" + Ext.licExt }, false);
         // Only a single chosen file is processed; a cancelled dialog simply closes.
         if (selected && files.Length == 1)
         {
@@ -35,10 +36,10 @@ public class InvalidLicenseOverlayViewModel : ViewModelBase, IOverlayViewModel
                 Io.Log.Error(license.Error);
             }
 
-            // Online registration runs only after a successful update that requires it.
-            if (success && license.MustRegister)
+            // A loaded licence is registered if it must be, then validated online.
+            if (success)
             {
-                await AppLicense.registerOnline();
+                await new StartupFeature().TryRegister(license);
             }
         }
         

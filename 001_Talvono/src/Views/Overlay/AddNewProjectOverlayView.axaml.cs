@@ -6,20 +6,10 @@ using Avalonia.Markup.Xaml;
 
 namespace Talvono.Views.Overlay;
 
-public class AddNewProjectOverlayView : UserControl
+public partial class AddNewProjectOverlayView : UserControl
 {
 	public AddNewProjectOverlayView()
 	{
 		this.InitializeComponent();
-	}
-
-	[GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.2.2.0")]
-	[ExcludeFromCodeCoverage]
-	public void InitializeComponent(bool loadXaml = true)
-	{
-		if (loadXaml)
-		{
-			AvaloniaXamlLoader.Load(this);
-		}
 	}
 }

@@ -1,0 +1,13 @@
+using Talvono.Core.Licensing;
+
+namespace Talvono.ViewModels;
+
+public class LicenseViewModel : ViewModelBase
+{
+    public LicenseViewModel(License license)
+    {
+        License = license;
+    }
+
+    public License License { get; }
+}

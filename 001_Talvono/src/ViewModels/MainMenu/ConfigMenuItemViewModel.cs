@@ -1,0 +1,8 @@
+namespace Talvono.ViewModels.MainMenu;
+
+public class ConfigMenuItemViewModel : MenuItemViewModel
+{
+    public ConfigMenuItemViewModel() : base("Config")
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Talvono.ViewModels.MainMenu;
+
+public class ServerMenuItemViewModel : MenuItemViewModel
+{
+    public ServerMenuItemViewModel() : base("Server")
+    {
+    }
+}

@@ -1,0 +1,116 @@
+using Talvono.Core.Infra.Actors;
+using Talvono.Core.Licensing;
+using Talvono.Features;
+using Talvono.Messages;
+using Talvono.ViewModels.Footer;
+using Talvono.ViewModels.MainMenu;
+using Talvono.ViewModels.Overlay;
+using Talvono.ViewModels.ProjectEnv;
+using Talvono.ViewModels.Tabs;
+using Talvono.Views;
+
+namespace Talvono.ViewModels;
+
+public class MainWindowViewModel : ViewModelBase
+{
+    // Tabs shown in child windows, each with its window's view model; used on the UI thread only.
+    private readonly Dictionary<ITabViewModel, ChildWindowViewModel> _childWindows = new();
+    private bool _isInitialized;
+
+    public MainWindowViewModel()
+    {
+        ProjectMenuViewModel = new ProjectMenuViewModel();
+        MainMenu = new MainMenuViewModel();
+        TabHost = new TabHostViewModel();
+        Footer = new FooterViewModel();
+        Overlay = new OverlayHostViewModel();
+    }
+
+    public string Title => "Talvono";
+
+    public string SubTitle => "Calls and tests gRPC services";
+
+    /// <summary>
+    /// Shown at the top of the window: the project menu.
+    /// </summary>
+    public ProjectMenuViewModel Header => ProjectMenuViewModel;
+
+    public ProjectMenuViewModel ProjectMenuViewModel { get; }
+
+    public MainMenuViewModel MainMenu { get; }
+
+    public TabHostViewModel TabHost { get; }
+
+    /// <summary>
+    /// Shown below the tabs while MainMenu.CanShowMiscView.
+    /// </summary>
+    public ViewModelBase? MiscView { get; }
+
+    public FooterViewModel Footer { get; }
+
+    public OverlayHostViewModel Overlay { get; }
+
+    /// <summary>
+    /// Loads the projects, watches the selected one and starts the licence check. Later calls do nothing.
+    /// </summary>
+    public void Init()
+    {
+        if (_isInitialized)
+        {
+            return;
+        }
+
+        _isInitialized = true;
+        var startup = new StartupFeature();
+        ProjectMenuViewModel.Load(startup.Load(Io));
+
+        SubscribeOnUiThread<OpenChildWindowMessage>(OnOpenChildWindow);
+        SubscribeOnUiThread<CloseChildWindowMessage>(OnCloseChildWindow);
+        SubscribeOnUiThread<ChildWindowClosedMessage>(OnChildWindowClosed);
+        SubscribeOnUiThread<LicenseUpdatedMessage>(m => GlobalHub.publish(new OpenOverlayMessage(new InvalidLicenseOverlayViewModel(m))));
+
+        startup.TryRegister(AppLicense.current())
+            .ContinueWith(t => Io.Log.Error(t.Exception!.GetBaseException()), TaskContinuationOptions.OnlyOnFaulted);
+    }
+
+    public override void Dispose()
+    {
+        ProjectMenuViewModel.Dispose();
+        MainMenu.Dispose();
+        TabHost.Dispose();
+        Footer.Dispose();
+        Overlay.Dispose();
+        base.Dispose();
+    }
+
+    private void OnOpenChildWindow(OpenChildWindowMessage msg)
+    {
+        var vm = new ChildWindowViewModel(msg.Content);
+        _childWindows[msg.Content] = vm;
+        new ChildWindow(vm).Show();
+    }
+
+    /// <summary>
+    /// Closes the window without disposing its tab, which lives on elsewhere.
+    /// </summary>
+    private void OnCloseChildWindow(CloseChildWindowMessage msg)
+    {
+        if (_childWindows.Remove(msg.Content, out var vm))
+        {
+            vm.WindowClose?.Invoke();
+            vm.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// A window the user closed takes its tab with it.
+    /// </summary>
+    private void OnChildWindowClosed(ChildWindowClosedMessage msg)
+    {
+        if (_childWindows.Remove(msg.Content, out var vm))
+        {
+            msg.Content.Dispose();
+            vm.Dispose();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Talvono.ViewModels.Overlay;
+
+/// <summary>
+/// Content shown over the main window.
+/// </summary>
+public interface IOverlayViewModel
+{
+    string Title { get; }
+}

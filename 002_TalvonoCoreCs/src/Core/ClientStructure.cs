@@ -56,6 +56,12 @@ public static class ClientStructure
         await updateClientConfig(io, getClientConfigFile(clientPath), new ClientConfig { Url = url });
     }
 
+    /// <summary>
+    /// The service (package.Service) whose client the client folder holds; "" when its client file names none.
+    /// </summary>
+    public static string getClientService(IOs io, string clientPath) =>
+        JObject.Parse(io.File.ReadAllText(Path.Combine(clientPath, ClientFileName)))["Service"]?.ToString() ?? "";
+
     public static async Task updateClientConfig(IOs io, string clientConfigFile, ClientConfig cfg) =>
         io.File.WriteAllText(clientConfigFile, cfg.jsonSerialize());
 

@@ -9,7 +9,8 @@ using Talvono.ViewModels.Overlay;
 namespace Talvono.ViewModels.ProjectEnv;
 
 /// <summary>
-/// The recent projects, exactly one of them selected once loaded. Selecting another one watches its folder.
+/// The recent projects, exactly one of them selected once loaded. Selecting one watches its folder and
+/// tells the explorers (ProjectSelectedMessage).
 /// </summary>
 public class ProjectMenuViewModel : ViewModelBase
 {
@@ -71,6 +72,7 @@ public class ProjectMenuViewModel : ViewModelBase
         }
 
         RaiseAndSetIfChanged(ref _selectedProject, project, nameof(SelectedProject));
+        GlobalHub.publish(new ProjectSelectedMessage(new Project(project.Path)));
     }
 
     private void AddAndSelect(string package, string path)

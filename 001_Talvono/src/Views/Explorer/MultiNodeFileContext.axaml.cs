@@ -21,7 +21,7 @@ public partial class MultiNodeFileContext : UserControl
     {
         // DataContext must be a MultiNodeFile here; a null or other context throws.
         var model = (MultiNodeFile)DataContext!;
-        model.DeleteCommand.Execute();
+        model.DeleteCommand.Execute(System.Reactive.Unit.Default);
         btnDelete.Flyout?.Hide();
     }
 }

@@ -1,11 +1,8 @@
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Input;
 using Avalonia.VisualTree;
-using Avalonia.Markup.Xaml;
 using Talvono.Core.Infra.Actors;
 using Talvono.Messages;
 using Talvono.ViewModels.Explorer;
@@ -14,13 +11,8 @@ using Talvono.ViewModels.Tabs;
 
 namespace Talvono.Views.Explorer.Client;
 
-public class ClientExplorerView : UserControl
+public partial class ClientExplorerView : UserControl
 {
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.2.2.0")]
-    [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Generated Code")]
-    internal
-        TreeDataGrid TreeDg;
-
     public ClientExplorerView()
     {
         InitializeComponent();
@@ -41,18 +33,5 @@ public class ClientExplorerView : UserControl
         if (newTabViewModel == null) return;
 
         GlobalHub.publish(new OpenTabMessage(newTabViewModel!));
-    }
-    
-    
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.2.2.0")]
-    [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Generated Code")]
-    [ExcludeFromCodeCoverage]
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
-        TreeDg = this.FindNameScope()?.Find<global::Avalonia.Controls.TreeDataGrid>("TreeDg"); 
     }
 }

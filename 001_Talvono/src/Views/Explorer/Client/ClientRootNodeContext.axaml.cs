@@ -1,6 +1,8 @@
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
 using Avalonia.Interactivity;
+using Avalonia.LogicalTree;
 using System.Reactive;
 using Talvono.Utils;
 using Talvono.ViewModels.Explorer.Client;
@@ -27,5 +29,6 @@ public partial class ClientRootNodeContext: UserControl
     {
         ((ClientRootNode)DataContext!).DeleteCommand.Execute(Unit.Default);
         btnDelete.Flyout?.Hide();
+        this.FindLogicalAncestorOfType<Popup>()?.Close();
     }
 }

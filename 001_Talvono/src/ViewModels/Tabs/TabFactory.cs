@@ -1,0 +1,18 @@
+using Talvono.Core;
+using Talvono.ViewModels.Explorer;
+
+namespace Talvono.ViewModels.Tabs;
+
+/// <summary>
+/// The tab that shows an explorer item.
+/// </summary>
+public static class TabFactory
+{
+    /// <summary>
+    /// The tab of item; null for an item no tab shows. file is a saved request to show in it.
+    /// </summary>
+    public static ITabViewModel? From(IExplorerItem item, IOs io, string? file = null) => item switch
+    {
+        _ => null,
+    };
+}

@@ -1,0 +1,11 @@
+using Avalonia.Controls;
+
+namespace Talvono.Views.Explorer.Client;
+
+public partial class MethodNodeContext : UserControl
+{
+    public MethodNodeContext()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using Avalonia.Controls;
+
+namespace Talvono.Views.Overlay;
+
+public partial class ClientConfigOverlayView : UserControl
+{
+    public ClientConfigOverlayView()
+    {
+        InitializeComponent();
+    }
+}

@@ -2,6 +2,7 @@ using System.Reflection;
 using Microsoft.FSharp.Core;
 using Talvono.Core;
 using Talvono.Core.Infra.Actors;
+using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Grpc;
 using Talvono.Messages;
 
@@ -86,6 +87,44 @@ public class CompileFeature
         {
             GlobalHub.publish(new ClientCompileMessage(false, _clientName, ClientType));
         }
+    }
+
+    /// <summary>
+    /// The client class of serviceName (package.Service) from the newest assembly that has one; null when
+    /// no compiled client has it.
+    /// </summary>
+    public static Type? FindClientType(string serviceName)
+    {
+        Assembly[] assemblies;
+        lock (_assemblies)
+        {
+            assemblies = _assemblies.ToArray();
+        }
+
+        return assemblies
+            .Select(a => ServiceClient.findClientType(a, serviceName))
+            .Where(r => r.IsOk)
+            .Select(r => r.ResultValue)
+            .FirstOrDefault();
+    }
+
+    /// <summary>
+    /// The method named methodName of a client added earlier (clientName: its name), compiling the
+    /// client first when no compiled client has its service; null when it has no such method or does
+    /// not compile.
+    /// </summary>
+    public static async Task<MethodInfo?> FindClientMethod(IOs io, ClientGroup client, string clientName,
+        string methodName)
+    {
+        var clientType = FindClientType(ClientStructure.getClientService(io, client.Path));
+        if (clientType is null)
+        {
+            var compile = new CompileFeature(io, clientName);
+            await compile.CompileExisting(client.CodeFiles);
+            clientType = compile.ClientType;
+        }
+
+        return clientType is null ? null : ServiceClient.findMethods(clientType).FirstOrDefault(m => m.Name == methodName);
     }
 
     /// <summary>

@@ -7,7 +7,8 @@ using Talvono.Utils;
 namespace Talvono.Features;
 
 /// <summary>
-/// Zip files that carry a project's parts to another project: a client is exported with its folder.
+/// Zip files that carry a project's parts to another project: a client is exported with its folder,
+/// tests with their paths below the client's tests or perf folder.
 /// </summary>
 public class SharingFeature
 {
@@ -73,6 +74,105 @@ public class SharingFeature
             {
                 Directory.Delete(check, true);
             }
+        }
+    }
+
+    /// <summary>
+    /// Writes the functional test files into zipFile (replacing it); gives zipFile.
+    /// </summary>
+    public FSharpResult<string, Exception> ShareFilesFuncTests(IOs io, string zipFile, string[] files,
+        ClientGroup client) =>
+        Share(zipFile, files, FuncTestStructure.getTestsPath(client.Path));
+
+    /// <summary>
+    /// Writes the functional test files of the folders and the folders below into zipFile (replacing
+    /// it); gives zipFile.
+    /// </summary>
+    public FSharpResult<string, Exception> ShareFoldersFuncTests(IOs io, string zipFile, string[] folders,
+        ClientGroup client) =>
+        Share(zipFile, folders.SelectMany(f => Directory.GetFiles(f, "*" + Ext.funcTestExt, SearchOption.AllDirectories)),
+            FuncTestStructure.getTestsPath(client.Path));
+
+    /// <summary>
+    /// Adds the functional tests of a zip written by ShareFilesFuncTests or ShareFoldersFuncTests to
+    /// the client's tests folder; refuses a zip holding other files or a test that is there already.
+    /// Gives the tests folder.
+    /// </summary>
+    public FSharpResult<string, Exception> ImportFuncTests(IOs io, string zipFile, ClientGroup client) =>
+        Import(zipFile, FuncTestStructure.getTestsPath(client.Path), Ext.funcTestExt);
+
+    /// <summary>
+    /// Writes the performance test files into zipFile (replacing it); gives zipFile.
+    /// </summary>
+    public FSharpResult<string, Exception> ShareFilesPerfTests(IOs io, string zipFile, string[] files,
+        ClientGroup client) =>
+        Share(zipFile, files, PerfTestStructure.getPerfPath(client.Path));
+
+    /// <summary>
+    /// Writes the performance test files of the folders and the folders below into zipFile (replacing
+    /// it); gives zipFile.
+    /// </summary>
+    public FSharpResult<string, Exception> ShareFoldersPerfTests(IOs io, string zipFile, string[] folders,
+        ClientGroup client) =>
+        Share(zipFile, folders.SelectMany(f => Directory.GetFiles(f, "*" + Ext.perfTestExt, SearchOption.AllDirectories)),
+            PerfTestStructure.getPerfPath(client.Path));
+
+    /// <summary>
+    /// Adds the performance tests of a zip written by ShareFilesPerfTests or ShareFoldersPerfTests to
+    /// the client's perf folder; refuses a zip holding other files or a test that is there already.
+    /// Gives the perf folder.
+    /// </summary>
+    public FSharpResult<string, Exception> ImportPerfTests(IOs io, string zipFile, ClientGroup client) =>
+        Import(zipFile, PerfTestStructure.getPerfPath(client.Path), Ext.perfTestExt);
+
+    /// <summary>
+    /// Each file goes in by its path below root (by its name when it lies elsewhere).
+    /// </summary>
+    private static FSharpResult<string, Exception> Share(string zipFile, IEnumerable<string> files, string root)
+    {
+        try
+        {
+            File.Delete(zipFile);
+            using var zip = ZipFile.Open(zipFile, ZipArchiveMode.Create);
+            foreach (var file in files.Distinct())
+            {
+                var relative = Path.GetRelativePath(root, file);
+                var name = relative.StartsWith("..") || Path.IsPathRooted(relative) ? Path.GetFileName(file) : relative;
+                zip.CreateEntryFromFile(file, name.Replace(Path.DirectorySeparatorChar, '/'), CompressionLevel.Optimal);
+            }
+
+            return FSharpResult<string, Exception>.NewOk(zipFile);
+        }
+        catch (Exception e)
+        {
+            return FSharpResult<string, Exception>.NewError(e);
+        }
+    }
+
+    private static FSharpResult<string, Exception> Import(string zipFile, string root, string extension)
+    {
+        try
+        {
+            using var zip = ZipFile.OpenRead(zipFile);
+            var files = zip.Entries.Where(e => e.Name != "").ToArray();
+            if (files.Length == 0 || files.Any(e => Path.GetExtension(e.Name) != extension))
+            {
+                throw new InvalidDataException($"{Path.GetFileName(zipFile)} does not hold {extension} files only");
+            }
+
+            var there = files.Where(e => File.Exists(Path.Combine(root, e.FullName))).Select(e => e.FullName).ToArray();
+            if (there.Length > 0)
+            {
+                throw new IOException($"{root} has {string.Join(", ", there)} already");
+            }
+
+            Directory.CreateDirectory(root);
+            zip.ExtractToDirectory(root);
+            return FSharpResult<string, Exception>.NewOk(root);
+        }
+        catch (Exception e)
+        {
+            return FSharpResult<string, Exception>.NewError(e);
         }
     }
 }

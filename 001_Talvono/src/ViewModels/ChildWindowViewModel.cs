@@ -25,6 +25,11 @@ public class ChildWindowViewModel : ViewModelBase
     public Action? WindowClose { get; set; }
 
     /// <summary>
+    /// Brings the window to the front; set by the window.
+    /// </summary>
+    public Action? WindowActivate { get; set; }
+
+    /// <summary>
     /// Moves the content back into a tab of the main window.
     /// </summary>
     public ICommand DockCommand { get; }

@@ -21,7 +21,7 @@ public class MainWindowViewModel : ViewModelBase
     {
         ProjectMenuViewModel = new ProjectMenuViewModel();
         MainMenu = new MainMenuViewModel();
-        TabHost = new TabHostViewModel();
+        TabHost = new TabHostViewModel(ShowInWindow);
         Footer = new FooterViewModel();
         Overlay = new OverlayHostViewModel();
     }
@@ -83,11 +83,46 @@ public class MainWindowViewModel : ViewModelBase
         base.Dispose();
     }
 
+    /// <summary>
+    /// One window or tab per Id: a window that shows the same comes to the front instead, and a tab
+    /// that shows the same moves into the new window.
+    /// </summary>
     private void OnOpenChildWindow(OpenChildWindowMessage msg)
     {
-        var vm = new ChildWindowViewModel(msg.Content);
-        _childWindows[msg.Content] = vm;
+        var content = msg.Content;
+        if (_childWindows.TryGetValue(content, out var shown))
+        {
+            shown.WindowActivate?.Invoke();
+            return;
+        }
+
+        if (ShowInWindow(content))
+        {
+            content.Dispose();
+            return;
+        }
+
+        if (content.Id is not null && TabHost.Items.FirstOrDefault(t => t != content && t.Id == content.Id) is { } open)
+        {
+            TabHost.Items.Remove(open);
+            content.Dispose();
+            content = open;
+        }
+
+        var vm = new ChildWindowViewModel(content);
+        _childWindows[content] = vm;
         new ChildWindow(vm).Show();
+    }
+
+    /// <summary>
+    /// Brings to the front the window of another tab view model with the Id of tab; false when there
+    /// is none.
+    /// </summary>
+    private bool ShowInWindow(ITabViewModel tab)
+    {
+        var window = _childWindows.FirstOrDefault(w => w.Key != tab && tab.Id is not null && w.Key.Id == tab.Id).Value;
+        window?.WindowActivate?.Invoke();
+        return window is not null;
     }
 
     /// <summary>

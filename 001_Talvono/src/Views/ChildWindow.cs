@@ -22,6 +22,7 @@ public partial class ChildWindow : Window
         DataContext = vm;
         // Lets the view model close this window itself.
         vm.WindowClose = this.Close;
+        vm.WindowActivate = this.Activate;
         InitializeComponent();
         // Only this constructor subscribes, so a window built without a view model publishes
         // nothing on close.

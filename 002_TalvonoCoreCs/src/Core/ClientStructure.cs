@@ -66,8 +66,9 @@ public static class ClientStructure
         io.File.WriteAllText(clientConfigFile, cfg.jsonSerialize());
 
     /// <summary>
-    /// The clients of a project: its sub-folders holding a client file, by name. A client without a
-    /// readable config file gets an empty one; an unreadable client file is logged and left out.
+    /// The clients of a project, with their functional and performance tests: its sub-folders holding
+    /// a client file, by name. A client without a readable config file gets an empty one; an
+    /// unreadable client file is logged and left out.
     /// </summary>
     public static ClientGroup[] loadClients(IOs io, Project project) =>
         io.Dir.GetDirectories(project.Path)
@@ -85,7 +86,8 @@ public static class ClientStructure
             var codeFiles = client["CodeFiles"]?.ToObject<string[]>() ?? [];
             var methods = client["Methods"]?.ToObject<string[]>() ?? [];
             return new ClientGroup(Path.GetFileName(clientPath), clientPath,
-                methods.Select(m => new ClientMethod(m)).ToArray(), [], [],
+                methods.Select(m => new ClientMethod(m)).ToArray(), FuncTestStructure.getFuncTests(io, clientPath),
+                PerfTestStructure.getPerfTests(io, clientPath),
                 FSharpOption<ClientConfig>.Some(LoadConfig(io, getClientConfigFile(clientPath))),
                 codeFiles.Select(f => Path.Combine(clientPath, f)).ToArray());
         }

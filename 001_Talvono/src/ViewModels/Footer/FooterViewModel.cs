@@ -15,7 +15,7 @@ public class FooterViewModel : ViewModelBase
     {
         SubscribeOnUiThread<ClientCompileMessage>(m =>
             Message = m.InProgress ? $"Compiling {m.ClientName}..." : $"Finished compiling {m.ClientName}");
-        SubscribeOnUiThread<PerfTestProgressMessage2>(m => Message = m.Message);
+        SubscribeOnUiThread<PerfTestProgressMessage>(m => Message = m.Message);
     }
 
     public IBrush Background { get; } = new ImmutableSolidColorBrush(Color.Parse("#FF2D3035"));

@@ -11,6 +11,12 @@ public interface ITabViewModel : IDisposable
 
     string SubTitle { get; }
 
+    /// <summary>
+    /// What the tab shows (a method, a file): opening a tab with the Id of an open one selects that
+    /// one instead. Null: no other tab shows the same.
+    /// </summary>
+    string? Id => null;
+
     bool HasIcon { get; }
 
     Geometry? Icon { get; }

@@ -45,9 +45,26 @@ public abstract class ListEditorViewModelBase : ViewModelBase
     }
 
     /// <summary>
+    /// The selected message, or the last one when none is selected; valid is false when there is none
+    /// or the messages do not fit their type.
+    /// </summary>
+    public (bool valid, object item) GetCurrentItem()
+    {
+        var (valid, list) = GetList();
+        if (!valid || list is not IList { Count: > 0 } items) return (false, null!);
+        var index = SelectedIndex;
+        return (true, items[index >= 0 && index < items.Count ? index : items.Count - 1]!);
+    }
+
+    /// <summary>
     /// Shows the messages of list (any IEnumerable).
     /// </summary>
     public abstract void Show(object list);
+
+    /// <summary>
+    /// Adds item at the end; null adds a message with default values.
+    /// </summary>
+    public abstract void Add(object? item);
 
     /// <summary>
     /// Adds a message with default values at the end.
@@ -70,4 +87,9 @@ public abstract class ListEditorViewModelBase : ViewModelBase
     }
 
     protected abstract IEnumerable ReadItems();
+
+    /// <summary>
+    /// The index of the selected message; -1 when none is selected.
+    /// </summary>
+    protected virtual int SelectedIndex => -1;
 }

@@ -26,10 +26,12 @@ public sealed class ListJsonEditorViewModel : ListEditorViewModelBase
         Json = ValueJson.Write(ValueJson.ToToken(((IEnumerable)list).Cast<object>().ToList(), ListType));
     }
 
-    public override void AddItem()
+    public override void AddItem() => Add(null);
+
+    public override void Add(object? item)
     {
         var items = Array();
-        items.Add(ValueJson.ToToken(NodeFactory.Create("", ItemType, null, false).GetValue(), ItemType));
+        items.Add(ValueJson.ToToken(item ?? NodeFactory.Create("", ItemType, null, false).GetValue(), ItemType));
         Json = ValueJson.Write(items);
     }
 

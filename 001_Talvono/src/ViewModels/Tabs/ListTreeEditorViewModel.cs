@@ -25,21 +25,37 @@ public sealed class ListTreeEditorViewModel : ListEditorViewModelBase
         foreach (var item in (IEnumerable)list) Add(item);
     }
 
-    public override void AddItem() => Add(null);
+    /// <summary>
+    /// Adds a message with default values at the end and selects it: it is the current one.
+    /// </summary>
+    public override void AddItem()
+    {
+        Add(null);
+        if (StreamTree.RowSelection is { } selection) selection.SelectedIndex = new IndexPath(_items.Count - 1);
+    }
 
     public override void RemoveItem()
     {
         if (_items.Count == 0) return;
-        var selected = StreamTree.RowSelection?.SelectedItem;
-        while (selected is not null && !_items.Contains(selected)) selected = (selected as NodeBase)?.Parent;
-        var index = selected is null ? _items.Count - 1 : _items.IndexOf(selected);
+        var index = SelectedIndex;
+        if (index < 0) index = _items.Count - 1;
         var items = _items.Where((_, i) => i != index).Cast<TypeBase>().Select(n => n.GetValue()).ToArray();
         Show(items);
     }
 
     protected override IEnumerable ReadItems() => _items.Cast<TypeBase>().Select(n => n.GetValue()).ToArray();
 
-    private void Add(object? item)
+    protected override int SelectedIndex
+    {
+        get
+        {
+            var selected = StreamTree.RowSelection?.SelectedItem;
+            while (selected is not null && !_items.Contains(selected)) selected = (selected as NodeBase)?.Parent;
+            return selected is null ? -1 : _items.IndexOf(selected);
+        }
+    }
+
+    public override void Add(object? item)
     {
         var node = NodeFactory.Create("[" + _items.Count + "]", ItemType, item, false);
         node.IsExpanded = true;

@@ -34,6 +34,11 @@ public abstract class RequestEditorViewModelBase : ViewModelBase
     }
 
     /// <summary>
+    /// Why the arguments last read do not fit; null when they do.
+    /// </summary>
+    public string? ReadError { get; private set; }
+
+    /// <summary>
     /// The arguments of a call; with a token, <see cref="CtsReq"/> is its source (the same one until
     /// the request ends). ok is false (and the reason logged) when the editor holds no arguments that
     /// fit.
@@ -94,11 +99,13 @@ public abstract class RequestEditorViewModelBase : ViewModelBase
         try
         {
             (values, withToken) = ReadParameters();
+            ReadError = null;
             return true;
         }
         catch (Exception e)
         {
-            Io.Log.Error($"The request of {Method.Name} cannot be read: {e.Message}");
+            ReadError = $"The request of {Method.Name} cannot be read: {e.Message}";
+            Io.Log.Error(ReadError);
             (values, withToken) = ([], false);
             return false;
         }

@@ -1,5 +1,6 @@
 using Talvono.Core;
 using Talvono.ViewModels.Explorer;
+using Talvono.ViewModels.Explorer.Client;
 
 namespace Talvono.ViewModels.Tabs;
 
@@ -13,6 +14,7 @@ public static class TabFactory
     /// </summary>
     public static ITabViewModel? From(IExplorerItem item, IOs io, string? file = null) => item switch
     {
+        MethodNode node => new MethodTabViewModel(node, file),
         _ => null,
     };
 }

@@ -7,10 +7,16 @@ namespace Talvono.ViewModels.Tabs;
 /// </summary>
 public class TabHostViewModel : ViewModelBase
 {
+    private readonly Func<ITabViewModel, bool> _showInWindow;
     private ITabViewModel? _selectedItem;
 
-    public TabHostViewModel()
+    /// <summary>
+    /// showInWindow: brings to the front a child window that shows what a tab shows (the same Id, in
+    /// another tab view model); false when there is none.
+    /// </summary>
+    public TabHostViewModel(Func<ITabViewModel, bool>? showInWindow = null)
     {
+        _showInWindow = showInWindow ?? (_ => false);
         SubscribeOnUiThread<OpenTabMessage>(m => Open(m.Tab));
         SubscribeOnUiThread<CloseTabMessage>(m => Close(m.Tab));
         SubscribeOnUiThread<CloseAllOtherTabsMessage>(m => CloseAll(t => t != m.Tab));
@@ -27,16 +33,28 @@ public class TabHostViewModel : ViewModelBase
     }
 
     /// <summary>
-    /// Adds the tab unless it is open already, and selects it.
+    /// Adds the tab and selects it; when it, or one with its Id, is open already, selects that one,
+    /// or shows its window, and disposes the new one.
     /// </summary>
     private void Open(ITabViewModel tab)
     {
-        if (!Items.Contains(tab))
+        var open = Items.FirstOrDefault(t => t == tab || tab.Id is not null && t.Id == tab.Id);
+        if (open is null && tab.Id is not null && _showInWindow(tab))
+        {
+            tab.Dispose();
+            return;
+        }
+
+        if (open is null)
         {
             Items.Add(tab);
         }
+        else if (open != tab)
+        {
+            tab.Dispose();
+        }
 
-        SelectedItem = tab;
+        SelectedItem = open ?? tab;
     }
 
     private void Close(ITabViewModel tab)

@@ -1,5 +1,8 @@
 using System.Reflection;
+using Talvono.Core.Infra.Actors;
 using Talvono.Grpc;
+using Talvono.Messages;
+using Talvono.ViewModels.Tabs;
 
 namespace Talvono.ViewModels.Explorer.Client;
 
@@ -14,6 +17,7 @@ public class MethodNode : NodeBase
         Title = methodInfo.Name;
         SubTitle = GrpcMethod.getMethodType(methodInfo).ToString();
         CanOpen = true;
+        OpenMethodInWindowCommand = CreateCommand(OpenInWindow);
     }
 
     public MethodInfo MethodInfo { get; }
@@ -21,4 +25,12 @@ public class MethodNode : NodeBase
     public ICommand? OpenMethodInWindowCommand { get; }
 
     public ICommand? NewRequestCommand { get; }
+
+    private void OpenInWindow()
+    {
+        if (TabFactory.From(this, Io) is { } tab)
+        {
+            GlobalHub.publish(new OpenChildWindowMessage(tab));
+        }
+    }
 }

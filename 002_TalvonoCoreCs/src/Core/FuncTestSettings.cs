@@ -1,3 +1,3 @@
-namespace Talvono.Core.Interop.ProjectTypes;
+namespace Talvono.Core;
 
 public record FuncTestSettings(string Environment);

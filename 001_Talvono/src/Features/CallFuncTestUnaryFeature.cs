@@ -1,0 +1,32 @@
+using System.Diagnostics;
+using Talvono.Core;
+using Talvono.Core.Interop.ProjectTypes;
+using Talvono.Grpc.FuncTest;
+
+namespace Talvono.Features;
+
+/// <summary>
+/// Runs a unary functional test against the client's server.
+/// </summary>
+public class CallFuncTestUnaryFeature
+{
+    private readonly FuncTestDataParams _testData;
+    private readonly object[] _methodParams;
+    private readonly ClientConfig _config;
+    private readonly IOs _io;
+
+    public CallFuncTestUnaryFeature(FuncTestDataParams testData, object[] methodParams, ClientConfig config, IOs io)
+    {
+        _testData = testData;
+        _methodParams = methodParams;
+        _config = config;
+        _io = io;
+    }
+
+    public async Task<(FuncTestResultUnary result, FuncTestRunContext ctx)> Run()
+    {
+        var started = Stopwatch.GetTimestamp();
+        var result = await FuncTestRun.unary(_testData, _methodParams, _config);
+        return (result, FuncTestRunContext.after(started, result.Response, _testData.Details.Name, _io));
+    }
+}

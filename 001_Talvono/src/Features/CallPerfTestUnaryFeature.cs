@@ -1,0 +1,33 @@
+using Talvono.Core;
+using Talvono.Core.Infra.Actors.Hub;
+using Talvono.Core.Interop.ProjectTypes;
+using Talvono.Grpc.Perf;
+
+namespace Talvono.Features;
+
+/// <summary>
+/// Runs a performance test of a unary method against the client's server, publishing AllMetrics on hub.
+/// </summary>
+public class CallPerfTestUnaryFeature
+{
+    private readonly PerfTestDataParams _testData;
+    private readonly object[] _methodParams;
+    private readonly ClientConfig _config;
+    private readonly IHub _hub;
+
+    public CallPerfTestUnaryFeature(PerfTestDataParams testData, object[] methodParams, ClientConfig config, IOs io,
+        IHub hub)
+    {
+        _testData = testData;
+        _methodParams = methodParams;
+        _config = config;
+        _hub = hub;
+    }
+
+    /// <summary>
+    /// Starts the run.
+    /// </summary>
+    public Task<PerfTestPlan> Run() =>
+        Task.FromResult(PerfEngine.start(_testData.Settings,
+            PerfCalls.unary(_config, _testData.Method, _methodParams), _hub));
+}

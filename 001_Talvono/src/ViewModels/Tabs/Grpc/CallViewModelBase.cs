@@ -1,0 +1,67 @@
+using System.Reflection;
+using Talvono.Core.Cs;
+using Talvono.Core.Infra.Actors;
+using Talvono.Core.Interop.MessageProject;
+using Talvono.Core.Interop.ProjectTypes;
+
+namespace Talvono.ViewModels.Tabs.Grpc;
+
+/// <summary>
+/// A call of one method of a client: its request, its response, and the commands that start and
+/// stop it. IsBusy while the call runs.
+/// </summary>
+public abstract class CallViewModelBase : ViewModelBase
+{
+    protected CallViewModelBase(MethodInfo method, ClientGroup client)
+    {
+        Method = method;
+        Client = client;
+        StartCommand = CreateCommand(Start);
+        StopCommand = CreateCommand(Stop);
+        GlobalHub.subscribe<MsgClientUpdated>(m =>
+        {
+            if (m.Client.Path == Client.Path) Client = m.Client;
+        }).Then(MarkForCleanup);
+    }
+
+    public MethodInfo Method { get; }
+
+    /// <summary>
+    /// The client, as its config was last saved.
+    /// </summary>
+    public ClientGroup Client { get; private set; }
+
+    public ICommand StartCommand { get; }
+
+    public ICommand StopCommand { get; }
+
+    /// <summary>
+    /// Calls the method with the request as edited and shows the response; an error shows as the
+    /// response.
+    /// </summary>
+    public abstract Task Start();
+
+    /// <summary>
+    /// Cancels the running call.
+    /// </summary>
+    public abstract void Stop();
+
+    /// <summary>
+    /// The request as edited: the arguments of the call and, for a call that writes a stream, its
+    /// messages (null for the others); ok is false when they do not fit their types.
+    /// </summary>
+    public abstract (bool ok, object[] parameters, object? stream) GetRequest();
+
+    /// <summary>
+    /// Shows a request: the arguments of the call (missing ones get defaults) and the messages of the
+    /// stream it writes (null: unchanged).
+    /// </summary>
+    public abstract void ShowRequest(object?[] parameters, object? stream);
+
+    /// <summary>
+    /// The client's config; throws when it has no server URL.
+    /// </summary>
+    protected ClientConfig Config => Client.Config?.Value is { Url.Length: > 0 } config
+        ? config
+        : throw new InvalidOperationException($"The client {Client.Name} has no server URL: set it in the client's config");
+}

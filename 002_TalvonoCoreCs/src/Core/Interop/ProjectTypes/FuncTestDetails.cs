@@ -1,0 +1,3 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public record FuncTestDetails(string Name, string Description);

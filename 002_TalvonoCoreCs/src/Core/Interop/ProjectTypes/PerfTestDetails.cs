@@ -1,0 +1,3 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public record PerfTestDetails(string Name, string Description);

@@ -1,0 +1,6 @@
+namespace Talvono.Core.Interop.ProjectTypes;
+
+public enum PerfTestStatus
+{
+    Draft
+}

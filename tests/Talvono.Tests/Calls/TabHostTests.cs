@@ -1,0 +1,43 @@
+using Talvono.Core.Infra.Actors;
+using Talvono.Messages;
+using Talvono.Tests.Shell;
+using Talvono.ViewModels.Tabs;
+using static Talvono.Tests.Calls.EchoTabs;
+
+namespace Talvono.Tests.Calls;
+
+[Collection(AppStateCollection.Name)]
+public class TabHostTests
+{
+    [Fact]
+    public async Task The_tab_host_opens_reselects_and_closes_tabs_on_the_hub_messages()
+    {
+        using var host = new TabHostViewModel();
+        var unary = await Open("EchoAsync", "http://127.0.0.1:1");
+        var unaryAgain = await Open("EchoAsync", "http://127.0.0.1:1");
+        var stream = await Open("ServerStream", "http://127.0.0.1:1");
+
+        GlobalHub.publish(new OpenTabMessage(unary));
+        await WaitFor(() => host.SelectedItem == unary);
+        GlobalHub.publish(new OpenTabMessage(stream));
+        await WaitFor(() => host.SelectedItem == stream);
+        GlobalHub.publish(new OpenTabMessage(unaryAgain));
+        await WaitFor(() => host.SelectedItem == unary);
+        var opened = host.Items.ToArray();
+
+        unary.CloseAllOthersCommand.Execute(null);
+        await WaitFor(() => host.Items.Count == 1);
+        var afterCloseOthers = host.Items.ToArray();
+        unary.CloseCommand.Execute(null);
+        await WaitFor(() => host.Items.Count == 0);
+        var last = await Open("ServerStream", "http://127.0.0.1:1");
+        GlobalHub.publish(new OpenTabMessage(await Open("EchoAsync", "http://127.0.0.1:1")));
+        GlobalHub.publish(new OpenTabMessage(last));
+        await WaitFor(() => host.Items.Count == 2);
+        last.CloseAllCommand.Execute(null);
+        await WaitFor(() => host.Items.Count == 0);
+
+        Assert.Equal([unary, stream], opened);
+        Assert.Equal([unary], afterCloseOthers);
+    }
+}

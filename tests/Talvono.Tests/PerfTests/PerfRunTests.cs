@@ -1,0 +1,106 @@
+using Grpc.Core;
+using Talvono.Core;
+using Talvono.Core.Infra.Actors.Hub;
+using Talvono.Core.Interop.ProjectTypes;
+using Talvono.Features;
+using Talvono.Stubs.GrpcTest;
+using Talvono.Tests.Grpc;
+using static Talvono.Tests.FuncTests.FuncTestData;
+using static Talvono.Tests.PerfTests.PerfTestData;
+
+namespace Talvono.Tests.PerfTests;
+
+public class PerfRunTests : IAsyncDisposable
+{
+    private readonly TestServer _server = TestServer.Start(0);
+    private readonly ClientConfig _config;
+
+    public PerfRunTests() => _config = new ClientConfig { Url = _server.Url };
+
+    public ValueTask DisposeAsync() => _server.DisposeAsync();
+
+    [Fact]
+    public async Task A_constant_unary_run_reports_its_ok_responses_and_virtual_users_under_the_tile_titles_every_half_second()
+    {
+        var method = await StubProtos.echoMethod("EchoAsync");
+        object[] methodParams = [message(requestType(method), """{"text":"hi","delayMs":20}"""), new Metadata(), null,
+            CancellationToken.None];
+        var test = create(method, methodParams, null, new PerfTestSettings(PerfLoadType.Const, 5, 200, 100, 2, 10, 15));
+        var hub = Hub.createHub();
+
+        var reports = await run(hub,
+            () => new CallPerfTestUnaryFeature(test, methodParams, _config, LocalOs.Instance, hub).Run());
+
+        var last = reports[^1];
+        Assert.InRange(reports.Length, 4, 6);
+        Assert.InRange(last.Elapsed, TimeSpan.FromSeconds(1.9), TimeSpan.FromSeconds(3));
+        Assert.True(last.OKCount.Value > 20, $"{last.OKCount.Value} OK responses");
+        Assert.Equal(0, last.ErrorCount.Value);
+        Assert.Equal(5, reports.Max(r => r.VirtualUsers.Value));
+        Assert.All(reports.Where(r => r.Rate.Value > 0),
+            r => Assert.True(r.P95.Value >= 20, $"P95 {r.P95.Value}"));
+        Assert.Equal(["AVERAGE", "P95", "MEDIAN", "MIN", "MAX", "RATE", "VIRT USERS", "ERROR RESP", "OK RESP"],
+            new[] { last.Average, last.P95, last.Median, last.Min, last.Max, last.Rate, last.VirtualUsers, last.ErrorCount,
+                last.OKCount }.Select(m => m.Name));
+    }
+
+    [Fact]
+    public async Task Incremental_load_adds_the_virtual_users_one_by_one_over_the_ramp_up()
+    {
+        var method = await StubProtos.echoMethod("ServerStream");
+        object[] methodParams = [message(requestType(method), """{"text":"s","count":2}"""), new Metadata(), null,
+            CancellationToken.None];
+        var test = create(method, methodParams, null,
+            new PerfTestSettings(PerfLoadType.RampUpLinear, 4, 2000, 100, 3, 10, 15));
+        var hub = Hub.createHub();
+
+        var reports = await run(hub,
+            () => new CallPerfTestServerStreamingFeature(test, methodParams, _config, LocalOs.Instance, hub).Run());
+
+        var users = reports.Select(r => r.VirtualUsers.Value).ToArray();
+        Assert.Equal(users.Order(), users);
+        Assert.InRange(users[0], 1, 2);
+        Assert.Equal(4, users[^1]);
+        Assert.True(reports[^1].OKCount.Value > 0);
+    }
+
+    [Fact]
+    public async Task Server_errors_of_a_client_stream_count_as_error_responses_and_the_run_goes_on()
+    {
+        var method = await StubProtos.echoMethod("ClientStream");
+        object[] methodParams = [new Metadata(), null, CancellationToken.None];
+        var stream = requests(method, """{"text":"a","errorRate":50}""");
+        var test = create(method, methodParams, stream, new PerfTestSettings(PerfLoadType.Const, 4, 0, 20, 2, 10, 15));
+        var hub = Hub.createHub();
+
+        var reports = await run(hub,
+            () => new CallPerfTestClientStreamingFeature(test, methodParams, _config, LocalOs.Instance, hub).Run());
+
+        var (ok, errors) = (reports[^1].OKCount.Value, reports[^1].ErrorCount.Value);
+        Assert.True(errors > 10, $"{errors} errors");
+        Assert.InRange(errors / (ok + errors), 0.4, 0.6);
+    }
+
+    [Fact]
+    public async Task Burst_load_pauses_between_bursts_and_cancel_stops_the_run_early()
+    {
+        var method = await StubProtos.echoMethod("EchoAsync");
+        object[] methodParams = [message(requestType(method), """{"text":"b"}"""), new Metadata(), null,
+            CancellationToken.None];
+        var test = create(method, methodParams, null, new PerfTestSettings(PerfLoadType.Burst, 3, 0, 50, 60, 1, 2));
+        var hub = Hub.createHub();
+
+        var reports = await run(hub,
+            () => new CallPerfTestUnaryFeature(test, methodParams, _config, LocalOs.Instance, hub).Run(),
+            async plan =>
+            {
+                await Task.Delay(2700);
+                await plan.CancelSource.CancelAsync();
+            });
+
+        int UsersAround(double seconds) =>
+            (int)reports.First(r => Math.Abs(r.Elapsed.TotalSeconds - seconds) < 0.2).VirtualUsers.Value;
+        Assert.Equal((3, 0, 3), (UsersAround(0.5), UsersAround(1.5), UsersAround(2.5)));
+        Assert.True(reports[^1].Elapsed < TimeSpan.FromSeconds(4), $"ended at {reports[^1].Elapsed}");
+    }
+}

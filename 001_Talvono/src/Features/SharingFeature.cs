@@ -126,6 +126,31 @@ public class SharingFeature
         Import(zipFile, PerfTestStructure.getPerfPath(client.Path), Ext.perfTestExt);
 
     /// <summary>
+    /// Writes the test set files into zipFile (replacing it); gives zipFile. A set names its tests
+    /// relative to the client folder, so it runs in any client that has the same tests.
+    /// </summary>
+    public FSharpResult<string, Exception> ShareFilesTestSets(IOs io, string zipFile, string[] files,
+        ClientGroup client) =>
+        Share(zipFile, files, TestSetStructure.getTestSetPath(client.Path));
+
+    /// <summary>
+    /// Writes the test set files of the folders and the folders below into zipFile (replacing it);
+    /// gives zipFile.
+    /// </summary>
+    public FSharpResult<string, Exception> ShareFoldersTestSets(IOs io, string zipFile, string[] folders,
+        ClientGroup client) =>
+        Share(zipFile, folders.SelectMany(f => Directory.GetFiles(f, "*" + Ext.testSetExt, SearchOption.AllDirectories)),
+            TestSetStructure.getTestSetPath(client.Path));
+
+    /// <summary>
+    /// Adds the test sets of a zip written by ShareFilesTestSets or ShareFoldersTestSets to the
+    /// client's test set folder; refuses a zip holding other files or a set that is there already.
+    /// Gives the test set folder.
+    /// </summary>
+    public FSharpResult<string, Exception> ImportTestSets(IOs io, string zipFile, ClientGroup client) =>
+        Import(zipFile, TestSetStructure.getTestSetPath(client.Path), Ext.testSetExt);
+
+    /// <summary>
     /// Each file goes in by its path below root (by its name when it lies elsewhere).
     /// </summary>
     private static FSharpResult<string, Exception> Share(string zipFile, IEnumerable<string> files, string root)

@@ -2,6 +2,7 @@ using Talvono.Core;
 using Talvono.Core.Interop.AppTypes;
 using Talvono.Grpc;
 using Talvono.ViewModels;
+using Talvono.ViewModels.Tabs;
 
 namespace Talvono.Features;
 
@@ -16,6 +17,10 @@ public class ShutdownFeature
 
     public void Run()
     {
+        // Open method tabs keep their requests for the next start.
+        foreach (var tab in _main.OpenTabs.OfType<MethodTabViewModel>())
+            tab.AutoSave();
+
         var recentProjects = _main.ProjectMenuViewModel.RecentProjects
             .Select(p => AppProject.Create(p.Path, p.Package)).ToArray();
         

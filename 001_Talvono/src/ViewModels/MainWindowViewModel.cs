@@ -51,6 +51,11 @@ public class MainWindowViewModel : ViewModelBase
     public OverlayHostViewModel Overlay { get; }
 
     /// <summary>
+    /// The tabs of the main window and of the child windows.
+    /// </summary>
+    public IEnumerable<ITabViewModel> OpenTabs => TabHost.Items.Concat(_childWindows.Keys).ToArray();
+
+    /// <summary>
     /// Loads the projects, watches the selected one and starts the licence check. Later calls do nothing.
     /// </summary>
     public void Init()

@@ -24,6 +24,16 @@ public static class ClientStructure
     public static string getClientConfigFile(string clientPath) => Path.Combine(clientPath, ConfigFileName);
 
     /// <summary>
+    /// Folder of the requests the user saved as files; each lists under the method its file names.
+    /// </summary>
+    public static string getRequestsPath(string clientPath) => Path.Combine(clientPath, "Requests");
+
+    /// <summary>
+    /// Folder of the requests of the method tabs open when the app last closed, one file per method.
+    /// </summary>
+    public static string getAutoSavePath(string clientPath) => Path.Combine(clientPath, AutoSaveFolderName);
+
+    /// <summary>
     /// Creates the client folder in the project (sources and dll given from elsewhere are copied into it)
     /// and writes its client and config files. A client made from a reflection URL gets the URL's
     /// address as its server URL; one made from .proto files gets none.

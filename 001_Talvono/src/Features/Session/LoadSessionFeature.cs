@@ -26,6 +26,44 @@ public class LoadSessionFeature
         _onLoaded = onLoaded;
     }
 
+    /// <summary>
+    /// Opens a tab for each request file of the client's autosave folder and then of its requests
+    /// folder, one at a time on the UI thread; the callback follows the last one (at once when there
+    /// are none). A file that cannot be read stops the load: it is logged and the callback gets false.
+    /// </summary>
+    public void Run()
+    {
+        try
+        {
+            var files = new[] { ClientStructure.getAutoSavePath(_clientPath), ClientStructure.getRequestsPath(_clientPath) }
+                .Where(_io.Dir.Exists)
+                .SelectMany(dir => _io.Dir.GetFiles(dir, "*" + Ext.requestFileExt, SearchOption.TopDirectoryOnly)
+                    .Order(StringComparer.Ordinal))
+                .ToArray();
+            RunActions(files.Select(CreateAction).Select(Logged).ToArray());
+        }
+        catch (Exception e)
+        {
+            _io.Log.Error(e);
+            _onLoaded(false);
+        }
+    }
+
+    /// <summary>
+    /// The action, with its exception logged instead of thrown on the UI thread.
+    /// </summary>
+    private Action Logged(Action action) => () =>
+    {
+        try
+        {
+            action();
+        }
+        catch (Exception e)
+        {
+            _io.Log.Error(e);
+        }
+    };
+
     private void LoadOne(string json, string reqFile)
     {
         var loader = new IFileLoader[]

@@ -12,7 +12,7 @@ public class MainMenuViewModel : ViewModelBase
         Items =
         [
             new ClientMenuItemViewModel(Hide),
-            new FuncTestMenuItemViewModel(),
+            new FuncTestMenuItemViewModel(Hide),
             new PerfTestMenuItemViewModel(Hide),
             new TestSetMenuItemViewModel(Hide),
             new ServerMenuItemViewModel(),

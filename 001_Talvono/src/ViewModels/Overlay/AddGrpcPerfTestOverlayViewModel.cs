@@ -4,7 +4,6 @@ using Talvono.Core.Cs;
 using Talvono.Core.Infra.Actors;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Features;
-using Talvono.Grpc.Io;
 using Talvono.Messages;
 
 namespace Talvono.ViewModels.Overlay;

@@ -1,6 +1,8 @@
 using Talvono.Core;
 using Talvono.ViewModels.Explorer;
 using Talvono.ViewModels.Explorer.Client;
+using Talvono.ViewModels.Explorer.FuncTest;
+using Talvono.ViewModels.Explorer.PerfTest;
 
 namespace Talvono.ViewModels.Tabs;
 
@@ -15,6 +17,9 @@ public static class TabFactory
     public static ITabViewModel? From(IExplorerItem item, IOs io, string? file = null) => item switch
     {
         MethodNode node => new MethodTabViewModel(node, file),
+        FileReqNode node => new FileReqTabViewModel(node),
+        PerfTestFileNode node when node.ResolveMethod() is { } method => new PerfTestTabViewModel(node, method),
+        FuncTestFileNode node => new FuncTestTabViewModel(node),
         _ => null,
     };
 }

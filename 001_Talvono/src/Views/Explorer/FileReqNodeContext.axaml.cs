@@ -1,6 +1,8 @@
 using System.Reactive;
 using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
 using Avalonia.Interactivity;
+using Avalonia.LogicalTree;
 
 // ReSharper disable InconsistentNaming
 
@@ -24,7 +26,10 @@ public partial class FileReqNodeContext : UserControl
         // DataContext must be a FileReqNode; otherwise the cast or the call below throws.
         var vm = (ViewModels.Explorer.FileReqNode)DataContext!;
 
+        // The menu around this one would show a node that is gone; it is found while this is in it.
+        var menu = this.FindLogicalAncestorOfType<Popup>();
         vm.DeleteCommand.Execute(Unit.Default);
         btnDelete.Flyout?.Hide();
+        menu?.Close();
     }
 }

@@ -1,8 +1,6 @@
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.ServiceModel;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Talvono.Core.Cs.Tracking;
 
 namespace Talvono.Core.Licensing;
@@ -15,10 +13,7 @@ public static class AppLicense
 {
     private const string Application = "Talvono";
     private const string LicenseFileName = "license.lic";
-    private const string SettingsFileName = "settings.json";
-    private const string ServiceUrlKey = "LicenseServiceUrl";
     private const string RegisteredKey = "RegisteredLicense";
-    private const string DefaultServiceUrl = "http://127.0.0.1:5077/LicenseService";
     private static readonly TimeSpan CallTimeout = TimeSpan.FromSeconds(20);
 
     private static IOs _io = LocalOs.Instance;
@@ -84,9 +79,9 @@ public static class AppLicense
                 return;
             }
 
-            var settings = Settings();
+            var settings = AppSettings.read(_io);
             settings[RegisteredKey] = license.HashCode;
-            _io.File.WriteAllText(SettingsFile(), settings.ToString(Formatting.Indented));
+            AppSettings.write(_io, settings);
             license.MustRegister = false;
         }
         catch (Exception e)
@@ -137,36 +132,12 @@ public static class AppLicense
         }
     }
 
-    private static bool IsUnregistered(License license) => Settings()[RegisteredKey]?.ToString() != license.HashCode;
-
-    /// <summary>
-    /// settings.json, made with the default service address when missing.
-    /// </summary>
-    private static JObject Settings()
-    {
-        var file = SettingsFile();
-        if (!_io.File.Exists(file))
-        {
-            _io.Dir.CreateDirectory(_io.AppDataPath);
-            _io.File.WriteAllText(file, new JObject { [ServiceUrlKey] = DefaultServiceUrl }.ToString(Formatting.Indented));
-        }
-
-        try
-        {
-            return JObject.Parse(_io.File.ReadAllText(file));
-        }
-        catch (JsonException e)
-        {
-            _io.Log.Error($"{file}: {e.Message}");
-            return new JObject();
-        }
-    }
-
-    private static string SettingsFile() => Path.Combine(_io.AppDataPath, SettingsFileName);
+    private static bool IsUnregistered(License license) =>
+        AppSettings.read(_io)[RegisteredKey]?.ToString() != license.HashCode;
 
     private static Task<T> Call<T>(Func<IBraviNoService, T> operation) => Task.Run(() =>
     {
-        var url = Settings()[ServiceUrlKey]?.ToString() ?? DefaultServiceUrl;
+        var url = AppSettings.get(_io, AppSettings.licenseServiceUrlKey);
         var security = url.StartsWith("https:", StringComparison.OrdinalIgnoreCase) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None;
         var binding = new BasicHttpBinding(security) { OpenTimeout = CallTimeout, SendTimeout = CallTimeout };
         var factory = new ChannelFactory<IBraviNoService>(binding, new EndpointAddress(url));

@@ -12,8 +12,7 @@ public class RuleSection : IReportSection {
     public string Header { get; set; } = "Rules Execution Results";
 
     public void Build(ITestCaseReportBuilder builder) {
-        // IsFail is simply !IsPass, so ignored results, which never set IsPass, count as failed
-        // here.
+        // Ignored results, which never set IsPass, are not counted as failed.
         var failedCount = RuleResults.Count(r => r.IsFail);
         var sb = builder.GetBuilder();
         builder.AddSubHeader($"{Header} ({failedCount} failed)");
@@ -40,7 +39,7 @@ public class RuleSection : IReportSection {
     }
 
     public class RuleResult {
-        public bool IsFail => !IsPass;
+        public bool IsFail => !IsPass && !IsIgnored;
 
         public bool IsIgnored { get; set; }
         public bool IsPass { get; set; }

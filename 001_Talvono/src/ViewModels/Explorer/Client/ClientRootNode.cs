@@ -2,6 +2,7 @@ using Talvono.Core.Cs;
 using Talvono.Core.Infra.Actors;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Features;
+using Talvono.Features.Session;
 using Talvono.Grpc;
 using Talvono.Messages;
 
@@ -14,6 +15,7 @@ namespace Talvono.ViewModels.Explorer.Client;
 public class ClientRootNode : RootNode
 {
     private bool _isLoaded;
+    private bool _isSessionLoaded;
 
     public ClientRootNode(ClientGroup cg, Type? clientType) : base(cg, clientType)
     {
@@ -56,14 +58,17 @@ public class ClientRootNode : RootNode
 
         foreach (var method in ServiceClient.findMethods(ClientType))
         {
-            AddItem(new MethodNode(method));
+            var node = new MethodNode(method);
+            AddItem(node);
+            node.Init();
         }
 
         IsLoaded = true;
     }
 
     /// <summary>
-    /// Compiles the client's sources and shows its methods.
+    /// Compiles the client's sources and shows its methods; the first compile also opens the requests
+    /// of the last session (see <see cref="LoadSession"/>).
     /// </summary>
     public async Task Compile()
     {
@@ -82,6 +87,27 @@ public class ClientRootNode : RootNode
         {
             IsBusy = false;
         }
+
+        if (IsLoaded)
+        {
+            LoadSession();
+        }
+    }
+
+    /// <summary>
+    /// Opens, once, a tab for each request of the client's autosave and requests folders; busy until
+    /// they are open.
+    /// </summary>
+    public void LoadSession()
+    {
+        if (_isSessionLoaded)
+        {
+            return;
+        }
+
+        _isSessionLoaded = true;
+        IsBusy = true;
+        new LoadSessionFeature(ClientPath, Items.OfType<MethodNode>(), Io, _ => IsBusy = false).Run();
     }
 
     /// <summary>

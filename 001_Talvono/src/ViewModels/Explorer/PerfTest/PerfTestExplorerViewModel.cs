@@ -90,13 +90,13 @@ public class PerfTestExplorerViewModel : ExplorerViewModel<PerfTestRootNode>
             switch (selected)
             {
                 case FileNode file:
-                    file.RenameCommand.Execute(Unit.Default);
+                    file.RenameCommand.Execute(System.Reactive.Unit.Default);
                     break;
                 case FolderNode folder:
-                    folder.RenameCommand.Execute(Unit.Default);
+                    folder.RenameCommand.Execute(System.Reactive.Unit.Default);
                     break;
                 case PerfTestRootNode tsr:
-                    tsr.OpenClientConfigCommand.Execute(Unit.Default);
+                    tsr.OpenClientConfigCommand.Execute(System.Reactive.Unit.Default);
                     break;
             }
         }

@@ -37,6 +37,33 @@ public class GrpcClientMethodHostViewModel : ViewModelBase
     public void ShowRequest(object?[] parameters, object? stream) => CallType.ShowRequest(parameters, stream);
 
     /// <summary>
+    /// Writes the request as edited to a request file (its folder is made when missing); false, with
+    /// nothing written, when it does not fit its types.
+    /// </summary>
+    public bool SaveRequest(string file)
+    {
+        var (ok, parameters, stream) = GetRequest();
+        if (!ok)
+        {
+            return false;
+        }
+
+        Io.Dir.CreateDirectory(Path.GetDirectoryName(file)!);
+        Io.File.WriteAllText(file, RequestFileJson.write(CallType.Method, parameters, stream));
+        return true;
+    }
+
+    /// <summary>
+    /// Shows the request a request file holds; throws when the file cannot be read or does not fit the
+    /// method.
+    /// </summary>
+    public void LoadRequest(string file)
+    {
+        var input = RequestFileJson.read(Io.File.ReadAllText(file), CallType.Method);
+        ShowRequest(input.MethodParameters, input.RequestStream?.Value);
+    }
+
+    /// <summary>
     /// Called each time the view loads; the call is ready from the start, so there is nothing to do.
     /// </summary>
     public void Init()

@@ -1,5 +1,3 @@
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
 using System.Reactive;
 using System.Reactive.Disposables;
 using Avalonia.Controls;
@@ -9,23 +7,8 @@ using Avalonia.ReactiveUI;
 
 namespace Talvono.Views.Explorer.PerfTest;
 
-public class MultiNodePerfTestFilesContext : UserControl
+public partial class MultiNodePerfTestFilesContext : UserControl
 {
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.2.2.0")]
-    internal Button btnDelete;
-
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.2.2.0")]
-    [ExcludeFromCodeCoverage]
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-        {
-            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
-        }
-
-        btnDelete = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("btnDelete");
-    }
-
     public MultiNodePerfTestFilesContext()
     {
         InitializeComponent();

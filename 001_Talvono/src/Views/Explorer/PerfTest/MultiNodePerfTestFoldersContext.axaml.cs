@@ -5,13 +5,8 @@ using Talvono.ViewModels.Explorer.PerfTest;
 
 namespace Talvono.Views.Explorer.PerfTest;
 
-public class MultiNodePerfTestFoldersContext : UserControl
+public partial class MultiNodePerfTestFoldersContext : UserControl
 {
-    /// <summary>
-    /// Found by name after InitializeComponent loads the XAML; otherwise null.
-    /// </summary>
-    internal Button? btnDelete;
-
     public MultiNodePerfTestFoldersContext()
     {
         InitializeComponent();
@@ -28,14 +23,5 @@ public class MultiNodePerfTestFoldersContext : UserControl
         ((MultiNodePerfTestFolders)DataContext!).DeleteCommand.Execute(System.Reactive.Unit.Default);
         // Both confirmation buttons sit inside btnDelete's flyout, so hiding it closes the pop-up.
         btnDelete!.Flyout?.Hide();
-    }
-   public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-        {
-            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
-        }
-        
-        this.btnDelete = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("btnDelete");
     }
 }

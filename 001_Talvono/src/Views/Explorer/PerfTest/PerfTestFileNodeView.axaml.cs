@@ -1,31 +1,11 @@
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
 using Avalonia.Controls;
 using Avalonia.Input;
 using Talvono.ViewModels.Explorer;
 
 namespace Talvono.Views.Explorer.PerfTest;
 
-public class PerfTestFileNodeView : UserControl
+public partial class PerfTestFileNodeView : UserControl
 {
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.2.2.0")]
-    [ExcludeFromCodeCoverage]
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-        {
-            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
-        }
-
-        global::Avalonia.Controls.INameScope? nameScope = global::Avalonia.Controls.NameScopeExtensions.FindNameScope((global::Avalonia.LogicalTree.
-            ILogical)this);
-        tbEditor = nameScope?.Find<global::Avalonia.Controls.TextBox>("tbEditor");
-    }
-
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.2.2.0")]
-    internal global::Avalonia.Controls.TextBox? tbEditor;
-    
-    
     public PerfTestFileNodeView()
     {
         InitializeComponent();

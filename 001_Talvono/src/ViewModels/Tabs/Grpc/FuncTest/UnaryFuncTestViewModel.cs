@@ -1,12 +1,9 @@
 using System.Reflection;
 using Talvono.Core;
-using Talvono.Core.Execution;
 using Talvono.Core.Interop.ProjectTypes;
-using Talvono.Core.Utils;
 using Talvono.Features;
 using Talvono.Grpc.Dynamic;
 using Talvono.Grpc.FuncTest;
-using Talvono.Grpc.Repos;
 
 namespace Talvono.ViewModels.Tabs.Grpc.FuncTest;
 
@@ -92,7 +89,7 @@ public sealed class UnaryFuncTestViewModel : BaseFuncTestViewModel<UnaryReqViewM
 
                 var feature = new CallFuncTestUnaryFeature(testData, methodParams, cfg, Io);
                 var (result, ctx) = await feature.Run();
-                var msg = "Elapsed " + Utils.printTimeSpan(ctx.Elapsed.Value);
+                var msg = "Elapsed " + Core.Utils.printTimeSpan(ctx.Elapsed.Value);
                 Io.Log.Info(msg);
                 // The response is shown whether the call succeeded or failed; only the response
                 // value is used.

@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.Windows.Input;
+using Talvono.Core.Cs;
 using Talvono.Core.Interop.ProjectTypes;
 
 namespace Talvono.ViewModels.Tabs.Grpc.PerfTest;
@@ -29,6 +30,7 @@ public abstract class BasePerfTestViewModel<TReq> : GrpcPerfTestViewModelBase wh
             clientReqViewModel,
             Details,
             testFile, cg, InternalHub);
+        LicenseInfoChanges.Subscribe(_ => this.RaisePropertyChanged(nameof(IsEnabled))).Then(MarkForCleanup);
     }
 
     /// <summary>

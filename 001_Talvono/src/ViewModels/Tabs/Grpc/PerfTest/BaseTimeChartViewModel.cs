@@ -9,7 +9,7 @@ using LiveChartsCore.SkiaSharpView.VisualElements;
 using LiveChartsCore.Themes;
 using SkiaSharp;
 using Talvono.Core;
-using static Talvono.Core.Infra.Actors.Hub;
+using Talvono.Core.Infra.Actors.Hub;
 using Talvono.Core.PerfMetrics;
 
 namespace Talvono.ViewModels.Tabs.Grpc.PerfTest;
@@ -156,7 +156,7 @@ public abstract class BaseTimeChartViewModel : ViewModelBase
         {
             // The outlier test is built once from the whole series, so removals within the loop do
             // not change what counts as an outlier.
-            var f = Utils.isOutlier(v.Select(t => t.Value!.Value).ToArray());
+            var f = Core.Utils.isOutlier(v.Select(t => t.Value!.Value).ToArray());
 
             for (int i = 0; i < v.Count; i++)
             {

@@ -4,8 +4,8 @@ using System.Reflection;
 using ReactiveUI;
 using Talvono.Core;
 using Talvono.Core.Infra.Actors;
-using static Talvono.Core.Infra.Actors.Hub;
-using Talvono.Core.Interop.MessageBase;
+using Talvono.Core.Infra.Actors.Hub;
+using Talvono.Messages;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Features;
 using Talvono.Grpc.Dynamic;
@@ -128,7 +128,7 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
                 // The finally block still runs on this early return, so the stop logic and the UI
                 // reset happen anyway.
                 if (testData == null) return;
-                var hub = Talvono.Core.Infra.Actors.Hub.createHub();
+                var hub = Hub.createHub();
                 _unaryChart.Start(hub);
                 Results.Metrics.Start(hub);
                 // Logging is paused for the run and resumed in the finally block, so every exit
@@ -199,6 +199,7 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
         else
             _clientReqViewModel.Init();
 
+        PerfInput.ShowPerfSettings(r.TestData.Settings);
         Details.Init(r.TestData.Details, Client, r.MethodName);
     }
 }

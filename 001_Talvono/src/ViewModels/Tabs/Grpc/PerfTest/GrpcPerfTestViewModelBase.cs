@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using Talvono.Core.Cs;
 using Talvono.Core.Infra.Actors;
+using Talvono.Core.Infra.Actors.Hub;
 using Talvono.Core.Interop.MessageProject;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.ViewModels.Tabs.Grpc.FuncTest;
@@ -14,6 +15,8 @@ public abstract class GrpcPerfTestViewModelBase : ViewModelBase
 
     protected GrpcPerfTestViewModelBase(MethodInfo method, string testFile, ClientGroup cg)
     {
+        // The test's own hub: the parameters tell the charts the load type on it.
+        InternalHub = Hub.createHub();
         Method = method;
         TestFile = testFile;
         Client = cg;
@@ -27,6 +30,8 @@ public abstract class GrpcPerfTestViewModelBase : ViewModelBase
     }
 
     public MethodInfo Method { get; }
+
+    public IHub InternalHub { get; }
 
     public string TestFile { get; }
 

@@ -1,4 +1,5 @@
 using Talvono.Core;
+using Talvono.Core.PerfMetrics;
 
 namespace Talvono.ViewModels.Tabs.Grpc.PerfTest;
 
@@ -11,7 +12,7 @@ public class LatencyVsTimeChartViewModel : BaseTimeChartViewModel
     /// <summary>
     /// Three series share one time axis: P95, average and median, in that order.
     /// </summary>
-    protected override void OnPerfResultsReceived(PerfMetrics.AllMetrics mc)
+    protected override void OnPerfResultsReceived(AllMetrics mc)
     {
         // Held so the three points for one tick are added together against other updates to the
         // chart.

@@ -48,4 +48,21 @@ public class PerfInputViewModel : ViewModelBase
             _perfParameters.TestDurationSec,
             _perfParameters.BurstDurationSec,
             _perfParameters.BurstIntervalSec);
+
+    /// <summary>
+    /// Shows settings read from a test file; the load type goes through its radio flag, so the view
+    /// follows it.
+    /// </summary>
+    public void ShowPerfSettings(PerfTestSettings settings)
+    {
+        _perfParameters.IsIncrementalLoad = settings.LoadType is PerfLoadType.RampUpLinear;
+        _perfParameters.IsBurstLoad = settings.LoadType is PerfLoadType.Burst;
+        _perfParameters.IsConstantLoad = settings.LoadType is PerfLoadType.Const;
+        _perfParameters.VirtualUsers = settings.VirtualUsers;
+        _perfParameters.RampupSec = settings.RampUpMsec / 1000;
+        _perfParameters.InvokeIntervalMsec = settings.InvokeIntervalMsec;
+        _perfParameters.TestDurationSec = settings.TestDurationSec;
+        _perfParameters.BurstDurationSec = settings.BurstDurationSec;
+        _perfParameters.BurstIntervalSec = settings.BurstIntervalSec;
+    }
 }

@@ -21,6 +21,13 @@ public class PerfParametersViewModel : ViewModelBase
     bool _isBurstLoad;
     string _name = "";
 
+    /// <summary>
+    /// For the designer, on a hub of its own.
+    /// </summary>
+    public PerfParametersViewModel() : this(Hub.createHub())
+    {
+    }
+
     public PerfParametersViewModel(IHub internalHub)
     {
         _internalHub = internalHub;

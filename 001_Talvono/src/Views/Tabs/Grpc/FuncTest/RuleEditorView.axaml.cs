@@ -1,6 +1,7 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
+using Talvono.ViewModels.Tabs.Grpc.FuncTest;
 
 namespace Talvono.Views.Tabs.Grpc.FuncTest;
 
@@ -10,5 +11,7 @@ public partial class RuleEditorView : UserControl
     {
         // Loads the AXAML layout, whose bindings expect a RuleEditorViewModel DataContext.
         InitializeComponent();
+        // The expected response may have changed since the rule was last tried on it.
+        AttachedToVisualTree += (_, _) => (DataContext as RuleEditorViewModel)?.Test();
     }
 }

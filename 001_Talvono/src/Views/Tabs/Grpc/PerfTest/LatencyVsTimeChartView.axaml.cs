@@ -7,7 +7,7 @@ using SkiaSharp;
 
 namespace Talvono.Views.Tabs.Grpc.PerfTest;
 
-public class LatencyVsTimeChartView : UserControl
+public partial class LatencyVsTimeChartView : UserControl
 {
     public LatencyVsTimeChartView()
     {
@@ -17,16 +17,5 @@ public class LatencyVsTimeChartView : UserControl
 
     private void OnLoaded(object? sender, Avalonia.Interactivity.RoutedEventArgs e)
     {
-    }
-
-    [System.CodeDom.Compiler.GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator",
-        "11.2.2.0")]
-    [ExcludeFromCodeCoverage]
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
     }
 }

@@ -1,0 +1,161 @@
+using System.Reflection;
+using Avalonia.Media;
+using Talvono.Core;
+using Talvono.Core.Infra.Actors;
+using Talvono.Core.Interop.ProjectTypes;
+using Talvono.Features;
+using Talvono.Grpc;
+using Talvono.Messages;
+using Talvono.ViewModels.Explorer.FuncTest;
+using Talvono.ViewModels.Tabs.Grpc.FuncTest;
+
+namespace Talvono.ViewModels.Tabs;
+
+/// <summary>
+/// The tab of a functional test file: the test of the kind of its method (unary, server streaming,
+/// client streaming, duplex), once its client is compiled. The test is saved when the tab closes.
+/// </summary>
+public sealed class FuncTestTabViewModel : ViewModelBase, ITabViewModel
+{
+    private ViewModelBase? _clientMethod;
+    private Action? _save;
+
+    public FuncTestTabViewModel(FuncTestFileNode node)
+    {
+        var root = node.FindParentNode<FuncTestRootNode>();
+        Client = root.Client;
+        TestFile = node.FullPath;
+        Title = Path.GetFileNameWithoutExtension(TestFile);
+        SubTitle = $"{Client.Name}: {Path.GetRelativePath(root.TestsPath, TestFile)}";
+        CloseCommand = CreateCommand(() => GlobalHub.publish(new CloseTabMessage(this)));
+        CloseAllOthersCommand = CreateCommand(() => GlobalHub.publish(new CloseAllOtherTabsMessage(this)));
+        CloseAllCommand = CreateCommand(() => GlobalHub.publish(new CloseAllTabsMessage()));
+        OpenInWindowCommand = CreateCommand(OpenInWindow);
+        IsBusy = true;
+        Loaded = Load(root.ClientType);
+    }
+
+    public ClientGroup Client { get; }
+
+    public string TestFile { get; }
+
+    /// <summary>
+    /// The test; null until it is loaded, and when it cannot be.
+    /// </summary>
+    public ViewModelBase? ClientMethod
+    {
+        get => _clientMethod;
+        private set => RaiseAndSetIfChanged(ref _clientMethod, value);
+    }
+
+    /// <summary>
+    /// Ends once the test is loaded (or could not be).
+    /// </summary>
+    public Task Loaded { get; }
+
+    public string Title { get; }
+
+    public string SubTitle { get; }
+
+    /// <summary>
+    /// The test file: one tab per test.
+    /// </summary>
+    public string Id => TestFile;
+
+    public bool HasIcon => false;
+
+    public Geometry? Icon => null;
+
+    public ICommand CloseCommand { get; }
+
+    public ICommand CloseAllOthersCommand { get; }
+
+    public ICommand CloseAllCommand { get; }
+
+    public ICommand OpenInWindowCommand { get; }
+
+    public override void Dispose()
+    {
+        Exec(() => _save?.Invoke());
+        ClientMethod?.Dispose();
+        base.Dispose();
+    }
+
+    /// <summary>
+    /// Finds the method the file tests (compiling the client when it is not yet) and shows the test.
+    /// </summary>
+    private async Task Load(Type? clientType)
+    {
+        try
+        {
+            var json = Io.File.ReadAllText(TestFile);
+            var methodName = Instance.jsonSelectObject<string>("$.TestInput.Method", json);
+            if (methodName.IsError)
+            {
+                Io.Log.Error($"{TestFile} names no method to test: {methodName.ErrorValue.Message}");
+                return;
+            }
+
+            var method = (clientType is null
+                             ? null
+                             : ServiceClient.findMethods(clientType).FirstOrDefault(m => m.Name == methodName.ResultValue)) ??
+                         await CompileFeature.FindClientMethod(Io, Client, Client.Name, methodName.ResultValue);
+            if (method is null)
+            {
+                Io.Log.Error($"The client {Client.Name} has no method {methodName.ResultValue}");
+                return;
+            }
+
+            var readable = Readable(json, method);
+            ClientMethod = GrpcMethod.getMethodType(method) switch
+            {
+                MethodType.Unary => Open(new UnaryFuncTestViewModel(method, TestFile, Client), readable),
+                MethodType.ServerStreaming => Open(new ServerStreamingFuncTestViewModel(method, TestFile, Client), readable),
+                MethodType.ClientStreaming => Open(new ClientStreamingFuncTestViewModel(method, TestFile, Client), readable),
+                _ => Open(new DuplexStreamingFuncTestViewModel(method, TestFile, Client), readable),
+            };
+        }
+        catch (Exception e)
+        {
+            Io.Log.Error(e);
+        }
+        finally
+        {
+            IsBusy = false;
+        }
+    }
+
+    /// <summary>
+    /// Shows the test; one whose file reads is saved when the tab closes.
+    /// </summary>
+    private ViewModelBase Open<TReq, TResp>(BaseFuncTestViewModel<TReq, TResp> test, bool readable)
+        where TReq : ViewModelBase where TResp : ViewModelBase
+    {
+        test.Init();
+        if (readable)
+        {
+            _save = test.Save;
+        }
+
+        return test;
+    }
+
+    private static bool Readable(string json, MethodInfo method)
+    {
+        try
+        {
+            new FuncTestJsonReader(json, method).Read();
+            return true;
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+
+    private void OpenInWindow()
+    {
+        GlobalHub.publish(new RemoveTabMessage(this));
+        GlobalHub.publish(new OpenChildWindowMessage(this));
+    }
+}

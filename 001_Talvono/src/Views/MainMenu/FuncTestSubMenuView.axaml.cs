@@ -1,0 +1,11 @@
+using Avalonia.Controls;
+
+namespace Talvono.Views.MainMenu;
+
+public partial class FuncTestSubMenuView : UserControl
+{
+    public FuncTestSubMenuView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using Avalonia.Controls;
+
+namespace Talvono.Views.Tabs;
+
+public partial class PerfTestTabView : UserControl
+{
+    public PerfTestTabView()
+    {
+        InitializeComponent();
+    }
+}

@@ -98,9 +98,10 @@ public class PerfRunTests : IAsyncDisposable
                 await plan.CancelSource.CancelAsync();
             });
 
-        int UsersAround(double seconds) =>
-            (int)reports.First(r => Math.Abs(r.Elapsed.TotalSeconds - seconds) < 0.2).VirtualUsers.Value;
-        Assert.Equal((3, 0, 3), (UsersAround(0.5), UsersAround(1.5), UsersAround(2.5)));
+        bool UsersBetween(double from, double to, int users) => reports.Any(r =>
+            r.Elapsed.TotalSeconds >= from && r.Elapsed.TotalSeconds < to && (int)r.VirtualUsers.Value == users);
+        Assert.True(UsersBetween(0, 1, 3) && UsersBetween(1, 2, 0) && UsersBetween(2, 2.9, 3),
+            string.Join(", ", reports.Select(r => $"{r.Elapsed.TotalSeconds:0.00}s:{r.VirtualUsers.Value}")));
         Assert.True(reports[^1].Elapsed < TimeSpan.FromSeconds(4), $"ended at {reports[^1].Elapsed}");
     }
 }

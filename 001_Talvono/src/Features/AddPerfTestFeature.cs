@@ -1,3 +1,4 @@
+using System.Reflection;
 using Talvono.Core;
 using Talvono.Core.Infra.Actors;
 using Talvono.Core.Interop.ProjectTypes;
@@ -7,56 +8,21 @@ using Talvono.Messages;
 namespace Talvono.Features;
 
 /// <summary>
-/// Writes a new draft performance test of a client's method, then asks for it to be shown.
+/// Writes a new draft performance test of a client's method, rootPath/name.pt with the default
+/// settings, then publishes ShowPerfTestMessage with the client holding the new test (see
+/// <see cref="AddTestFeature.Add"/>).
 /// </summary>
-public class AddPerfTestFeature
+public class AddPerfTestFeature(IOs io, ClientGroup client, string name, string rootPath, string clientName,
+    string methodName, string description)
+    : AddTestFeature(io, client, name, rootPath, clientName, methodName, description, Ext.perfTestExt)
 {
-    private readonly IOs _io;
-    private readonly ClientGroup _client;
-    private readonly string _name;
-    private readonly string _rootPath;
-    private readonly string _clientName;
-    private readonly string _methodName;
-    private readonly string _description;
-
-    public AddPerfTestFeature(IOs io, ClientGroup client, string name, string rootPath, string clientName,
-        string methodName, string description)
+    protected override void Write(string file, MethodInfo method)
     {
-        _io = io;
-        _client = client;
-        _name = name;
-        _rootPath = rootPath;
-        _clientName = clientName;
-        _methodName = methodName;
-        _description = description;
-    }
+        var draft = PerfTestJson.draft(method, new PerfTestDetails(_name, _description));
 
-    /// <summary>
-    /// Writes rootPath/name.pt with the default settings (the client is compiled first when it is not
-    /// yet) and publishes ShowPerfTestMessage with the client holding the new test. An invalid or taken
-    /// name, or a method the client lacks, is logged and writes nothing.
-    /// </summary>
-    public async Task Add()
-    {
-        try
-        {
-            if (string.IsNullOrWhiteSpace(_name) || _name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
-                throw new ArgumentException($"Not a valid test name: '{_name}'");
-            var file = Path.Combine(_rootPath, _name + Ext.perfTestExt);
-            if (_io.File.Exists(file)) throw new IOException($"A test named {_name} is in {_rootPath} already");
-
-            var method = await CompileFeature.FindClientMethod(_io, _client, _clientName, _methodName) ??
-                         throw new InvalidOperationException($"The client {_clientName} has no method {_methodName}");
-            var draft = PerfTestJson.draft(method, new PerfTestDetails(_name, _description));
-
-            _io.Dir.CreateDirectory(_rootPath);
-            _io.File.WriteAllText(file, new ExportPerfTestFeature(_io, _rootPath, draft, _client.Path).ExportToJson());
-            GlobalHub.publish(new ShowPerfTestMessage(file,
-                _client with { PerfTests = [.. _client.PerfTests, new PerfTestGroup(file)] }));
-        }
-        catch (Exception e)
-        {
-            _io.Log.Error(e);
-        }
+        _io.Dir.CreateDirectory(_rootPath);
+        _io.File.WriteAllText(file, new ExportPerfTestFeature(_io, _rootPath, draft, _client.Path).ExportToJson());
+        GlobalHub.publish(new ShowPerfTestMessage(file,
+            _client with { PerfTests = [.. _client.PerfTests, new PerfTestGroup(file)] }));
     }
 }

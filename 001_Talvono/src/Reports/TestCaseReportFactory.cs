@@ -23,6 +23,6 @@ public static class TestCaseReportFactory
 			MethodType.ServerStreaming => new ServerStreamingTestCaseReport(runInfo, testParameters, config, reporter),
 			MethodType.DuplexStreaming => new DuplexStreamingTestCaseReport(runInfo, testParameters, config, reporter),
 			_ => new UnaryTestCaseReport(BaseTestCaseReport.TestOf(config), runInfo.Status,
-				(FuncTestCallResult)runInfo.TestResult, runInfo.Error, testParameters, reporter),
+				(FuncTestCallResult)runInfo.TestResult, runInfo.Error, testParameters, reporter, config),
 		};
 }

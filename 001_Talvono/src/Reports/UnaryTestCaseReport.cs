@@ -18,14 +18,16 @@ public class UnaryTestCaseReport : BaseTestCaseReport
 		FuncTestCallResult testResult,
 		Exception? error,
 		IFunctionalTestParameter testParameters,
-		IHtmlReportVisualizer? reporter = null) : base(testStatus, testResult, error, testParameters, reporter)
+		IHtmlReportVisualizer? reporter = null,
+		ReadOnlyDictionary<string, string>? config = null) : base(testStatus, testResult, error, testParameters, reporter)
 	{
 		template = new(test);
+		this.config = config;
 	}
 
 	public override async Task Initialize()
 	{
-		if (template is null)
+		if (config is not null)
 		{
 			await Initialize(config);
 			template = new UnaryReportTemplate(test);

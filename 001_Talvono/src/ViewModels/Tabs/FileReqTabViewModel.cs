@@ -1,6 +1,5 @@
 using System.Collections.Specialized;
 using System.Reactive.Linq;
-using Avalonia.Media;
 using Talvono.Core.Cs;
 using Talvono.Core.Infra.Actors;
 using Talvono.Messages;
@@ -13,7 +12,7 @@ namespace Talvono.ViewModels.Tabs;
 /// <summary>
 /// The tab of a request saved as a file: the method is called with it, and Save writes it back.
 /// </summary>
-public sealed class FileReqTabViewModel : ViewModelBase, ITabViewModel
+public sealed class FileReqTabViewModel : TabViewModelBase
 {
     private readonly FileReqNode _node;
 
@@ -29,10 +28,6 @@ public sealed class FileReqTabViewModel : ViewModelBase, ITabViewModel
         Exec(() => ClientMethod.LoadRequest(node.FullPath));
         SubTitle = $"{client.Name}: {method.MethodInfo.Name}";
         SaveCommand = CreateCommand(() => { Save(); });
-        CloseCommand = CreateCommand(() => GlobalHub.publish(new CloseTabMessage(this)));
-        CloseAllOthersCommand = CreateCommand(() => GlobalHub.publish(new CloseAllOtherTabsMessage(this)));
-        CloseAllCommand = CreateCommand(() => GlobalHub.publish(new CloseAllTabsMessage()));
-        OpenInWindowCommand = CreateCommand(OpenInWindow);
         ClientMethod.SubscribeTo(x => x.IsBusy, vm => IsBusy = vm.IsBusy);
         node.WhenAnyValue(n => n.Title).Skip(1).Subscribe(_ => this.RaisePropertyChanged(nameof(Title)))
             .Then(MarkForCleanup);
@@ -51,31 +46,19 @@ public sealed class FileReqTabViewModel : ViewModelBase, ITabViewModel
     /// <summary>
     /// The name of the file.
     /// </summary>
-    public string Title => _node.Title;
+    public override string Title => _node.Title;
 
-    public string SubTitle { get; }
+    public override string SubTitle { get; }
 
     /// <summary>
     /// The file: one tab per saved request.
     /// </summary>
-    public string Id => _node.FullPath;
-
-    public bool HasIcon => false;
-
-    public Geometry? Icon => null;
+    public override string Id => _node.FullPath;
 
     /// <summary>
     /// Writes the request as edited back to its file.
     /// </summary>
     public ICommand SaveCommand { get; }
-
-    public ICommand CloseCommand { get; }
-
-    public ICommand CloseAllOthersCommand { get; }
-
-    public ICommand CloseAllCommand { get; }
-
-    public ICommand OpenInWindowCommand { get; }
 
     /// <summary>
     /// Writes the request as edited to the file; false, with the file as it was, when the request does
@@ -97,11 +80,5 @@ public sealed class FileReqTabViewModel : ViewModelBase, ITabViewModel
     {
         ClientMethod.Dispose();
         base.Dispose();
-    }
-
-    private void OpenInWindow()
-    {
-        GlobalHub.publish(new RemoveTabMessage(this));
-        GlobalHub.publish(new OpenChildWindowMessage(this));
     }
 }

@@ -1,12 +1,10 @@
 using System.Reflection;
-using Avalonia.Media;
 using Talvono.Core;
-using Talvono.Core.Infra.Actors;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Features;
 using Talvono.Grpc;
-using Talvono.Messages;
 using Talvono.ViewModels.Explorer.FuncTest;
+using Talvono.ViewModels.Tabs.Grpc;
 using Talvono.ViewModels.Tabs.Grpc.FuncTest;
 
 namespace Talvono.ViewModels.Tabs;
@@ -15,7 +13,7 @@ namespace Talvono.ViewModels.Tabs;
 /// The tab of a functional test file: the test of the kind of its method (unary, server streaming,
 /// client streaming, duplex), once its client is compiled. The test is saved when the tab closes.
 /// </summary>
-public sealed class FuncTestTabViewModel : ViewModelBase, ITabViewModel
+public sealed class FuncTestTabViewModel : TabViewModelBase
 {
     private ViewModelBase? _clientMethod;
     private Action? _save;
@@ -27,10 +25,6 @@ public sealed class FuncTestTabViewModel : ViewModelBase, ITabViewModel
         TestFile = node.FullPath;
         Title = Path.GetFileNameWithoutExtension(TestFile);
         SubTitle = $"{Client.Name}: {Path.GetRelativePath(root.TestsPath, TestFile)}";
-        CloseCommand = CreateCommand(() => GlobalHub.publish(new CloseTabMessage(this)));
-        CloseAllOthersCommand = CreateCommand(() => GlobalHub.publish(new CloseAllOtherTabsMessage(this)));
-        CloseAllCommand = CreateCommand(() => GlobalHub.publish(new CloseAllTabsMessage()));
-        OpenInWindowCommand = CreateCommand(OpenInWindow);
         IsBusy = true;
         Loaded = Load(root.ClientType);
     }
@@ -53,26 +47,14 @@ public sealed class FuncTestTabViewModel : ViewModelBase, ITabViewModel
     /// </summary>
     public Task Loaded { get; }
 
-    public string Title { get; }
+    public override string Title { get; }
 
-    public string SubTitle { get; }
+    public override string SubTitle { get; }
 
     /// <summary>
     /// The test file: one tab per test.
     /// </summary>
-    public string Id => TestFile;
-
-    public bool HasIcon => false;
-
-    public Geometry? Icon => null;
-
-    public ICommand CloseCommand { get; }
-
-    public ICommand CloseAllOthersCommand { get; }
-
-    public ICommand CloseAllCommand { get; }
-
-    public ICommand OpenInWindowCommand { get; }
+    public override string Id => TestFile;
 
     public override void Dispose()
     {
@@ -129,7 +111,7 @@ public sealed class FuncTestTabViewModel : ViewModelBase, ITabViewModel
     /// Shows the test; one whose file reads is saved when the tab closes.
     /// </summary>
     private ViewModelBase Open<TReq, TResp>(BaseFuncTestViewModel<TReq, TResp> test, bool readable)
-        where TReq : ViewModelBase where TResp : ViewModelBase
+        where TReq : UnaryReqViewModel where TResp : ViewModelBase
     {
         test.Init();
         if (readable)
@@ -151,11 +133,5 @@ public sealed class FuncTestTabViewModel : ViewModelBase, ITabViewModel
         {
             return false;
         }
-    }
-
-    private void OpenInWindow()
-    {
-        GlobalHub.publish(new RemoveTabMessage(this));
-        GlobalHub.publish(new OpenChildWindowMessage(this));
     }
 }

@@ -1,7 +1,4 @@
-using Avalonia.Media;
 using Talvono.Core;
-using Talvono.Core.Infra.Actors;
-using Talvono.Messages;
 using Talvono.ViewModels.Explorer.Client;
 using Talvono.ViewModels.Tabs.Grpc;
 
@@ -12,7 +9,7 @@ namespace Talvono.ViewModels.Tabs;
 /// client's autosave folder (written on each call and by <see cref="AutoSave"/>), so the next start
 /// opens it again; closing the tab removes that file.
 /// </summary>
-public sealed class MethodTabViewModel : ViewModelBase, ITabViewModel
+public sealed class MethodTabViewModel : TabViewModelBase
 {
     // The tabs made and not yet disposed, oldest first.
     private static readonly List<MethodTabViewModel> _live = [];
@@ -31,10 +28,6 @@ public sealed class MethodTabViewModel : ViewModelBase, ITabViewModel
         Title = node.MethodInfo.Name;
         SubTitle = $"{client.Name}: {node.SubTitle}";
         Id = Path.Combine(client.Path, node.MethodInfo.Name);
-        CloseCommand = CreateCommand(() => GlobalHub.publish(new CloseTabMessage(this)));
-        CloseAllOthersCommand = CreateCommand(() => GlobalHub.publish(new CloseAllOtherTabsMessage(this)));
-        CloseAllCommand = CreateCommand(() => GlobalHub.publish(new CloseAllTabsMessage()));
-        OpenInWindowCommand = CreateCommand(OpenInWindow);
         AutoSaveFile = Path.Combine(ClientStructure.getAutoSavePath(client.Path),
             node.MethodInfo.Name + Ext.requestFileExt);
         ClientMethod.SubscribeTo(x => x.IsBusy, vm =>
@@ -66,26 +59,14 @@ public sealed class MethodTabViewModel : ViewModelBase, ITabViewModel
     /// </summary>
     public string AutoSaveFile { get; }
 
-    public string Title { get; }
+    public override string Title { get; }
 
-    public string SubTitle { get; }
+    public override string SubTitle { get; }
 
     /// <summary>
     /// The client's folder and the method's name: one tab per method.
     /// </summary>
-    public string Id { get; }
-
-    public bool HasIcon => false;
-
-    public Geometry? Icon => null;
-
-    public ICommand CloseCommand { get; }
-
-    public ICommand CloseAllOthersCommand { get; }
-
-    public ICommand CloseAllCommand { get; }
-
-    public ICommand OpenInWindowCommand { get; }
+    public override string Id { get; }
 
     /// <summary>
     /// The tab of the method whose Id is id that is open; null when there is none. A second tab of the
@@ -128,11 +109,5 @@ public sealed class MethodTabViewModel : ViewModelBase, ITabViewModel
 
         ClientMethod.Dispose();
         base.Dispose();
-    }
-
-    private void OpenInWindow()
-    {
-        GlobalHub.publish(new RemoveTabMessage(this));
-        GlobalHub.publish(new OpenChildWindowMessage(this));
     }
 }

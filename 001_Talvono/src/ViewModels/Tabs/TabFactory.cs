@@ -1,8 +1,11 @@
 using Talvono.Core;
+using Talvono.Reports;
 using Talvono.ViewModels.Explorer;
 using Talvono.ViewModels.Explorer.Client;
 using Talvono.ViewModels.Explorer.FuncTest;
 using Talvono.ViewModels.Explorer.PerfTest;
+using Talvono.ViewModels.Explorer.TestSet;
+using Talvono.ViewModels.Tabs.Grpc.TestSet;
 
 namespace Talvono.ViewModels.Tabs;
 
@@ -20,6 +23,25 @@ public static class TabFactory
         FileReqNode node => new FileReqTabViewModel(node),
         PerfTestFileNode node when node.ResolveMethod() is { } method => new PerfTestTabViewModel(node, method),
         FuncTestFileNode node => new FuncTestTabViewModel(node),
+        TestSetFileNode node when Path.GetExtension(node.FullPath) == Ext.reportExt => ShowReport(node.FullPath, io),
+        TestSetFileNode node => new TestSetTabViewModel(new GrpcTestSetHostViewModel(node)),
         _ => null,
     };
+
+    /// <summary>
+    /// A test set's report opens in the desktop's browser, not in a tab.
+    /// </summary>
+    private static ITabViewModel? ShowReport(string file, IOs io)
+    {
+        try
+        {
+            new BrowserReportVisualizer { HtmlFile = file }.Show();
+        }
+        catch (Exception e)
+        {
+            io.Log.Error(e);
+        }
+
+        return null;
+    }
 }

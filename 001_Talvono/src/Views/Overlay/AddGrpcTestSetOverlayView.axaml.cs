@@ -5,9 +5,7 @@ using Avalonia.Layout;
 using Avalonia.Platform.Storage;
 using Avalonia.Styling;
 using ReactiveUI;
-using Talvono.ViewModels.Main.FunctionalTest;
 using Talvono.ViewModels.Overlay;
-using Talvono.ViewModels.Panel;
 namespace Talvono.Views.Overlay;
 
 public partial class AddGrpcTestSetOverlayView : UserControl

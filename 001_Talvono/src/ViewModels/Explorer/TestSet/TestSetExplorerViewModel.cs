@@ -30,7 +30,7 @@ public class TestSetExplorerViewModel : ExplorerViewModel<TestSetRootNode>
     {
         // Both subscriptions are passed to MarkForCleanup so they can be released with the view
         // model.
-        GlobalHub.subscribe<ShowTestSetMessage>(OnShowTestSet).Then(MarkForCleanup);
+        SubscribeOnUiThread<ShowTestSetMessage>(OnShowTestSet);
         GlobalHub.subscribe<FileChangeMessage>(OnFileChanged).Then(MarkForCleanup);
         EditCommand = CreateCommand(OnEdit);
     }
@@ -52,6 +52,8 @@ public class TestSetExplorerViewModel : ExplorerViewModel<TestSetRootNode>
         var cg = Items.Cast<TestSetRootNode>().FirstOrDefault(t => t.Client.Path == arg.Client.Path);
         if (cg == null) return;
 
+        // A set just written may not be in the tree yet.
+        OnFileChangedInternal(new FileChangeMessage(arg.FullPath, arg.FullPath, WatcherChangeTypes.Created));
         var node = cg.FindChildNode(c => c is TestSetFileNode t && t.FullPath == arg.FullPath);
         if (node == null) return;
 
@@ -86,13 +88,13 @@ public class TestSetExplorerViewModel : ExplorerViewModel<TestSetRootNode>
             switch (selected)
             {
                 case FileNode file:
-                    file.RenameCommand.Execute(Unit.Default);
+                    file.RenameCommand.Execute(System.Reactive.Unit.Default);
                     break;
                 case FolderNode folder:
-                    folder.RenameCommand.Execute(Unit.Default);
+                    folder.RenameCommand.Execute(System.Reactive.Unit.Default);
                     break;
                 case TestSetRootNode tsr:
-                    tsr.OpenClientConfigCommand.Execute(Unit.Default);
+                    tsr.OpenClientConfigCommand.Execute(System.Reactive.Unit.Default);
                     break;
             }
         }

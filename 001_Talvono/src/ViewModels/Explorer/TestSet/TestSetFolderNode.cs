@@ -2,6 +2,7 @@ using System.Windows.Input;
 using Avalonia.Controls;
 using Microsoft.FSharp.Core;
 using Talvono.Core;
+using Talvono.Core.Infra.Actors;
 using Talvono.Features;
 using Talvono.Messages;
 using Talvono.ViewModels.Overlay;
@@ -44,16 +45,18 @@ public class TestSetFolderNode : FolderNode
     {
         var parentNode = this.FindParentNode<TestSetRootNode>();
         GlobalHub.publish(new OpenOverlayMessage(
-            new AddGrpcTestSetOverlayViewModel([parentNode.Client], FullPath)));
+            new AddGrpcTestSetOverlayViewModel(
+                [parentNode.Client with { FuncTests = FuncTestStructure.getFuncTests(Io, parentNode.ClientPath) }],
+                FullPath)));
     }
 
     private void OnNewFolder()
     {
         // Picks a folder name based on "MyTests" that is not yet used inside this folder. This
         // only writes to disk and adds no node here.
-        var folderName = Utils.getAvailableFolderName(FullPath, "MyTests");
+        var folderName = Core.Utils.getAvailableFolderName(FullPath, "MyTests");
         var folderPath = Path.Combine(FullPath, folderName);
 
-        FuncTestStructure.createTestCasePath(Io, folderPath);
+        TestSetStructure.createTestSetPath(Io, folderPath);
     }
 }

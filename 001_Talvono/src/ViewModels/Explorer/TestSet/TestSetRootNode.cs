@@ -1,6 +1,7 @@
 using System.Windows.Input;
 using Microsoft.FSharp.Core;
 using Talvono.Core;
+using Talvono.Core.Infra.Actors;
 using Talvono.Core.Cs;
 using Talvono.Core.Interop;
 using Talvono.Core.Interop.ProjectTypes;
@@ -33,7 +34,7 @@ public class TestSetRootNode : RootNode
         // based on "MyCollection".
         var newFolderPath = TestSetStructure.getTestSetPath(ClientPath).Then(testsPath =>
         {
-            var folderName = Utils.getAvailableFolderName(testsPath, "MyCollection");
+            var folderName = Core.Utils.getAvailableFolderName(testsPath, "MyCollection");
             return Path.Combine(testsPath, folderName);
         });
 
@@ -63,8 +64,8 @@ public class TestSetRootNode : RootNode
         // failing.
         Directory.CreateDirectory(cgDirPath);
 
-        // Folders come first, then files, each sorted by name. Only top-level test-set files are
-        // listed here, and reports are not.
+        // Folders come first, then files, each sorted by name. Only top-level test-set files and
+        // reports are listed here.
         foreach (var dir in Io.Dir.GetDirectories(cgDirPath).Select(d => Path.GetFileName(d)).Order().ToArray())
         {
             var folder = new TestSetFolderNode(Path.Combine(cgDirPath, dir));
@@ -73,6 +74,7 @@ public class TestSetRootNode : RootNode
         }
 
         foreach (var test in Io.Dir.GetFiles(cgDirPath, "*" + Ext.testSetExt, SearchOption.TopDirectoryOnly)
+                     .Concat(Io.Dir.GetFiles(cgDirPath, "*" + Ext.reportExt, SearchOption.TopDirectoryOnly))
                      .Select(t => Path.GetFileName(t))
                      .Order()
                      .ToArray())

@@ -98,26 +98,7 @@ public sealed class ClientStreamingViewModel : CallViewModelBase
         }
     }
 
-    public override void Stop() => ReqViewModel.RequestEditor.CtsReq?.Cancel();
+    protected override UnaryReqViewModel Request => ReqViewModel;
 
-    public override (bool ok, object[] parameters, object? stream) GetRequest()
-    {
-        var (ok, parameters) = ReqViewModel.GetMethodParameters();
-        var (valid, stream) = ReqViewModel.ClientStreamEditor.GetList();
-        return (ok && valid, parameters, stream);
-    }
-
-    public override void ShowRequest(object?[] parameters, object? stream)
-    {
-        ReqViewModel.Init(parameters);
-        if (stream is not null) ReqViewModel.ClientStreamEditor.Show(stream);
-    }
-
-    public override void Dispose()
-    {
-        Stop();
-        ReqViewModel.Dispose();
-        RespViewModel.Dispose();
-        base.Dispose();
-    }
+    protected override ViewModelBase Response => RespViewModel;
 }

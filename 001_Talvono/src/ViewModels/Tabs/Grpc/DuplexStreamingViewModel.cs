@@ -91,17 +91,7 @@ public sealed class DuplexStreamingViewModel : CallViewModelBase
 
             // The responses of a duplex call read as those of a server stream do.
             var responses = new ServerStreamingCallResponse { CallInfo = call.CallInfo, CallResult = call.CallResult };
-            RpcException? error = null;
-            try
-            {
-                await ServerStreamEditor.Read(new ReadServerStreamFeature().ReadResponseStream(responses, token));
-            }
-            catch (RpcException e)
-            {
-                // A stop is no error: the status tells it.
-                if (!token.IsCancellationRequested) error = e;
-            }
-
+            var error = await ReadResponses(ServerStreamEditor, responses, token);
             reading = false;
             ClientStreamEditor.EndWriting();
             call = await DuplexStreamingResponse.getResponseHeader(call);
@@ -119,26 +109,7 @@ public sealed class DuplexStreamingViewModel : CallViewModelBase
         }
     }
 
-    public override void Stop() => ClientStreamEditor.RequestEditor.CtsReq?.Cancel();
+    protected override UnaryReqViewModel Request => ClientStreamEditor;
 
-    public override (bool ok, object[] parameters, object? stream) GetRequest()
-    {
-        var (ok, parameters) = ClientStreamEditor.GetMethodParameters();
-        var (valid, stream) = ClientStreamEditor.ClientStreamEditor.GetList();
-        return (ok && valid, parameters, stream);
-    }
-
-    public override void ShowRequest(object?[] parameters, object? stream)
-    {
-        ClientStreamEditor.Init(parameters);
-        if (stream is not null) ClientStreamEditor.ClientStreamEditor.Show(stream);
-    }
-
-    public override void Dispose()
-    {
-        Stop();
-        ClientStreamEditor.Dispose();
-        ServerStreamEditor.Dispose();
-        base.Dispose();
-    }
+    protected override ViewModelBase Response => ServerStreamEditor;
 }

@@ -1,5 +1,4 @@
 using System.Reflection;
-using Grpc.Core;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Features;
 using Talvono.Grpc.Execution;
@@ -52,19 +51,8 @@ public sealed class ServerStreamingViewModel : CallViewModelBase
             var token = ReqViewModel.RequestEditor.CtsReq?.Token ?? CancellationToken.None;
             var call = ServerStreamingResponse.call(Config, Method, parameters);
             using var _ = (IDisposable)call.CallResult;
-            var feature = new ReadServerStreamFeature();
-            RpcException? error = null;
-            try
-            {
-                await RespViewModel.Read(feature.ReadResponseStream(call, token));
-            }
-            catch (RpcException e)
-            {
-                // A stop is no error: the status tells it.
-                if (!token.IsCancellationRequested) error = e;
-            }
-
-            call = await feature.CompleteRead(call);
+            var error = await ReadResponses(RespViewModel, call, token);
+            call = await new ReadServerStreamFeature().CompleteRead(call);
             RespViewModel.ShowCall(error is null ? call : call with { Error = error });
         }
         catch (Exception e)
@@ -78,21 +66,7 @@ public sealed class ServerStreamingViewModel : CallViewModelBase
         }
     }
 
-    public override void Stop() => ReqViewModel.RequestEditor.CtsReq?.Cancel();
+    protected override UnaryReqViewModel Request => ReqViewModel;
 
-    public override (bool ok, object[] parameters, object? stream) GetRequest()
-    {
-        var (ok, parameters) = ReqViewModel.GetMethodParameters();
-        return (ok, parameters, null);
-    }
-
-    public override void ShowRequest(object?[] parameters, object? stream) => ReqViewModel.Init(parameters);
-
-    public override void Dispose()
-    {
-        Stop();
-        ReqViewModel.Dispose();
-        RespViewModel.Dispose();
-        base.Dispose();
-    }
+    protected override ViewModelBase Response => RespViewModel;
 }

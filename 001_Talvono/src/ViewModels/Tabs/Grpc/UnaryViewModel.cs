@@ -59,21 +59,7 @@ public sealed class UnaryViewModel : CallViewModelBase
         }
     }
 
-    public override void Stop() => ReqViewModel.RequestEditor.CtsReq?.Cancel();
+    protected override UnaryReqViewModel Request => ReqViewModel;
 
-    public override (bool ok, object[] parameters, object? stream) GetRequest()
-    {
-        var (ok, parameters) = ReqViewModel.GetMethodParameters();
-        return (ok, parameters, null);
-    }
-
-    public override void ShowRequest(object?[] parameters, object? stream) => ReqViewModel.Init(parameters);
-
-    public override void Dispose()
-    {
-        Stop();
-        ReqViewModel.Dispose();
-        RespViewModel.Dispose();
-        base.Dispose();
-    }
+    protected override ViewModelBase Response => RespViewModel;
 }

@@ -17,7 +17,7 @@ namespace Talvono.ViewModels.Tabs.Grpc.FuncTest;
 /// beside the expected one, and the results of the last run, on the other. A run saves the test.
 /// </summary>
 public abstract class BaseFuncTestViewModel<TReq, TResp> : ViewModelBase
-    where TReq : ViewModelBase where TResp : ViewModelBase
+    where TReq : UnaryReqViewModel where TResp : ViewModelBase
 {
     protected readonly TReq _clientReqViewModel;
     protected readonly TResp _clientRespViewModel;
@@ -165,7 +165,10 @@ public abstract class BaseFuncTestViewModel<TReq, TResp> : ViewModelBase
 
     protected abstract Task OnStart();
 
-    protected abstract void OnStop();
+    /// <summary>
+    /// Cancels the running call.
+    /// </summary>
+    protected virtual void OnStop() => _clientReqViewModel.RequestEditor.CtsReq?.Cancel();
 
     /// <summary>
     /// The test as it is edited, for a run or the file; null (the reason logged) when its request does
@@ -197,6 +200,26 @@ public abstract class BaseFuncTestViewModel<TReq, TResp> : ViewModelBase
     protected static void ShowStream(ServerStreamingRespViewModel resp, IEnumerable items)
     {
         resp.Read(Items(items)).GetAwaiter().GetResult();
+    }
+
+    /// <summary>
+    /// Shows the responses actual holds in expected, in place of its own; nothing when they do not read.
+    /// </summary>
+    protected static void PromoteStream(ServerStreamingRespViewModel actual, ServerStreamingRespViewModel expected)
+    {
+        var (valid, responses) = actual.ServerStreamEditor.GetList();
+        if (!valid) return;
+        expected.Init();
+        ShowStream(expected, (IEnumerable)responses);
+    }
+
+    /// <summary>
+    /// The responses resp holds, as JSON; "" when they do not read.
+    /// </summary>
+    protected static string StreamJson(ServerStreamingRespViewModel resp)
+    {
+        var (valid, responses) = resp.ServerStreamEditor.GetList();
+        return valid ? responses.jsonSerialize() : "";
     }
 
     private static async IAsyncEnumerable<object?> Items(IEnumerable items)

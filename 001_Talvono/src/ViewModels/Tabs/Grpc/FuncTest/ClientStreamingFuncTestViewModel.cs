@@ -103,8 +103,6 @@ public sealed class ClientStreamingFuncTestViewModel : BaseFuncTestViewModel<Cli
         }
     }
 
-    protected override void OnStop() => _clientReqViewModel.RequestEditor.CtsReq?.Cancel();
-
     private string GetExpectedResponse()
     {
         var (ok, expected) = _expectedClientRespViewModel.GetResponse();

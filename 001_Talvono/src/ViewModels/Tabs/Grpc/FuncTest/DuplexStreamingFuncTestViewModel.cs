@@ -23,7 +23,7 @@ public sealed class DuplexStreamingFuncTestViewModel
         testFile,
         cg)
     {
-        Validations = new ValidationsViewModel(method, () => "", GetExpectedResponseStream);
+        Validations = new ValidationsViewModel(method, () => "", () => StreamJson(_expectedClientRespViewModel));
         TestInfo = [Details, Request, Validations];
     }
 
@@ -74,13 +74,7 @@ public sealed class DuplexStreamingFuncTestViewModel
         _clientRespViewModel.Dispose();
     }
 
-    protected override void OnPromote()
-    {
-        var (valid, responses) = _clientRespViewModel.ServerStreamEditor.GetList();
-        if (!valid) return;
-        _expectedClientRespViewModel.Init();
-        ShowStream(_expectedClientRespViewModel, (IEnumerable)responses);
-    }
+    protected override void OnPromote() => PromoteStream(_clientRespViewModel, _expectedClientRespViewModel);
 
     protected override async Task OnStart()
     {
@@ -105,14 +99,6 @@ public sealed class DuplexStreamingFuncTestViewModel
             IsBusy = false;
             _clientReqViewModel.RequestEditor.EndRequest();
         }
-    }
-
-    protected override void OnStop() => _clientReqViewModel.RequestEditor.CtsReq?.Cancel();
-
-    private string GetExpectedResponseStream()
-    {
-        var (valid, responses) = _expectedClientRespViewModel.ServerStreamEditor.GetList();
-        return valid ? responses.jsonSerialize() : "";
     }
 
     private FuncTestDataParams? GetTestParams()

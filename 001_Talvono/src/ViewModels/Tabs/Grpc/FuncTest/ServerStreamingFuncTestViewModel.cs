@@ -22,7 +22,7 @@ public sealed class ServerStreamingFuncTestViewModel
         testFile,
         cg)
     {
-        Validations = new ValidationsViewModel(method, () => "", GetExpectedResponseStream);
+        Validations = new ValidationsViewModel(method, () => "", () => StreamJson(_expectedClientRespViewModel));
         TestInfo = [Details, Request, Validations];
     }
 
@@ -69,13 +69,7 @@ public sealed class ServerStreamingFuncTestViewModel
         _clientRespViewModel.Dispose();
     }
 
-    protected override void OnPromote()
-    {
-        var (valid, responses) = _clientRespViewModel.ServerStreamEditor.GetList();
-        if (!valid) return;
-        _expectedClientRespViewModel.Init();
-        ShowStream(_expectedClientRespViewModel, (IEnumerable)responses);
-    }
+    protected override void OnPromote() => PromoteStream(_clientRespViewModel, _expectedClientRespViewModel);
 
     protected override async Task OnStart()
     {
@@ -99,14 +93,6 @@ public sealed class ServerStreamingFuncTestViewModel
             IsBusy = false;
             _clientReqViewModel.RequestEditor.EndRequest();
         }
-    }
-
-    protected override void OnStop() => _clientReqViewModel.RequestEditor.CtsReq?.Cancel();
-
-    private string GetExpectedResponseStream()
-    {
-        var (valid, responses) = _expectedClientRespViewModel.ServerStreamEditor.GetList();
-        return valid ? responses.jsonSerialize() : "";
     }
 
     private FuncTestDataParams? GetTestParams()

@@ -186,7 +186,7 @@ public class FuncTestSelection : ViewModelBase
     {
         try
         {
-            var reader = new FuncTest.FuncTestJsonReader(Io.File.ReadAllText(_file), MethodInfo);
+            var reader = new Talvono.Grpc.FuncTestJsonReader(Io.File.ReadAllText(_file), MethodInfo);
             var res = reader.Read();
             return res;
         }

@@ -72,7 +72,7 @@ public class TestSetSummaryResultsViewModel : ViewModelBase
             .ThenBy(t => t.Name)
             .ToArray();
 
-        PassCount = testSelectionsWithResult.Count(r => r.Results.OverallStatus == FuncTestStatus.Pass);
+        PassCount = testSelectionsWithResult.Count(r => r.Results.OverallStatus == FuncTestStatus.Passed);
         FailedCount = testSelectionsWithResult.Count(r => r.Results.OverallStatus == FuncTestStatus.Failed);
         // Everything that neither passed nor failed counts as ignored, including tests that did
         // not run; for example 5 tests with 2 passed and 1 failed gives 2 ignored.

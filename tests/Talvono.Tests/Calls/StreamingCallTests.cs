@@ -42,7 +42,7 @@ public class StreamingCallTests : IAsyncDisposable
         Set(((TreeRequestEditorViewModel)call.ReqViewModel.RequestEditor).Root, 20, "request", "IntervalMs");
 
         var run = call.Start();
-        await WaitFor(() => call.RespViewModel.SubTitle == "3 responses");
+        await WaitFor(() => int.TryParse(call.RespViewModel.SubTitle?.Split(' ')[0], out var count) && count >= 3);
         call.StopCommand.Execute(null);
         await run;
         var response = ((TreeResponseEditorViewModel)call.RespViewModel.ResponseEditor).Root!;

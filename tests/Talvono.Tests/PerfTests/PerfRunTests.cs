@@ -10,6 +10,11 @@ using static Talvono.Tests.PerfTests.PerfTestData;
 
 namespace Talvono.Tests.PerfTests;
 
+/// <summary>
+/// The runs are timed, so they run alone, after the tests that run in parallel.
+/// </summary>
+[CollectionDefinition(nameof(PerfRunTests), DisableParallelization = true)]
+[Collection(nameof(PerfRunTests))]
 public class PerfRunTests : IAsyncDisposable
 {
     private readonly TestServer _server = TestServer.Start(0);

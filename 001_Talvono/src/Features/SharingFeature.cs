@@ -22,6 +22,29 @@ public class SharingFeature
     }
 
     /// <summary>
+    /// Asks where to write a zip, suggesting suggestedName, writes it with share and logs how that
+    /// went; does nothing when the user cancels.
+    /// </summary>
+    public async Task Export(IOs io, string suggestedName, Func<string, FSharpResult<string, Exception>> share)
+    {
+        var zipFile = await GetZipFile(suggestedName);
+        if (string.IsNullOrEmpty(zipFile))
+        {
+            return;
+        }
+
+        var result = share(zipFile);
+        if (result.IsOk)
+        {
+            io.Log.Info($"Export created: {zipFile}");
+        }
+        else
+        {
+            io.Log.Error(result.ErrorValue);
+        }
+    }
+
+    /// <summary>
     /// Writes the client's folder, under its name, into zipFile (replacing it); gives zipFile.
     /// </summary>
     public FSharpResult<string, Exception> ExportClient(IOs io, string zipFile, ClientGroup client)

@@ -1,8 +1,6 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Media;
-using Talvono.Core.Infra.Actors;
-using Talvono.Messages;
 
 namespace Talvono.ViewModels.Explorer;
 
@@ -10,59 +8,14 @@ namespace Talvono.ViewModels.Explorer;
 /// A folder in a tree: Init lists its sub-folders and files; it is renamed in place, cut, copied,
 /// pasted into and deleted.
 /// </summary>
-public class FolderNode : NodeBase
+public class FolderNode : PathNode
 {
-    private string _fullPath;
-    private string _tempTitle;
-    private bool _isEditing;
-
-    public FolderNode(string dirPath)
+    public FolderNode(string dirPath) : base(dirPath, false)
     {
-        _fullPath = dirPath;
-        Title = Path.GetFileName(Path.TrimEndingDirectorySeparator(dirPath));
-        _tempTitle = Title;
         Icon = Application.Current?.FindResource("Icon.Folder") as Geometry;
-        RenameCommand = CreateCommand(StartEdit);
-        CutCommand = CreateCommand(() => GlobalHub.publish(new CutCopyNodeMessage([FullPath], [this], false, true)));
-        CopyCommand = CreateCommand(() => GlobalHub.publish(new CutCopyNodeMessage([FullPath], [this], false)));
-        PasteCommand = CreateCommand(() => GlobalHub.publish(new PasteNodeMessage(this)));
-        DeleteCommand = CreateCommand(OnDelete);
     }
-
-    public string FullPath
-    {
-        get => _fullPath;
-        private set => RaiseAndSetIfChanged(ref _fullPath, value);
-    }
-
-    /// <summary>
-    /// The name being typed while IsEditing.
-    /// </summary>
-    public string TempTitle
-    {
-        get => _tempTitle;
-        set => RaiseAndSetIfChanged(ref _tempTitle, value);
-    }
-
-    public bool IsEditing
-    {
-        get => _isEditing;
-        private set => RaiseAndSetIfChanged(ref _isEditing, value);
-    }
-
-    public bool CanDelete { get; protected set; } = true;
 
     public Geometry? Icon { get; }
-
-    public ICommand RenameCommand { get; }
-
-    public ICommand CutCommand { get; }
-
-    public ICommand CopyCommand { get; }
-
-    public ICommand PasteCommand { get; }
-
-    public ICommand DeleteCommand { get; }
 
     /// <summary>
     /// The files Init lists.
@@ -98,47 +51,12 @@ public class FolderNode : NodeBase
     }
 
     /// <summary>
-    /// Renames the folder to TempTitle; a name that is empty, not allowed or taken leaves it as it is.
-    /// </summary>
-    public void EndEdit()
-    {
-        if (!IsEditing)
-        {
-            return;
-        }
-
-        IsEditing = false;
-        var name = TempTitle.Trim();
-        var newPath = Path.Combine(Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(FullPath))!, name);
-        if (name == Title || name == "" || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 ||
-            File.Exists(newPath) || Directory.Exists(newPath))
-        {
-            TempTitle = Title;
-            return;
-        }
-
-        Exec(() =>
-        {
-            Directory.Move(FullPath, newPath);
-            UpdateFolderPath(newPath);
-        });
-    }
-
-    public void CancelEdit()
-    {
-        IsEditing = false;
-        TempTitle = Title;
-    }
-
-    /// <summary>
     /// The folder now lies at newPath: its title and the paths of everything below it follow.
     /// </summary>
     public void UpdateFolderPath(string newPath)
     {
         var oldPath = FullPath;
-        FullPath = newPath;
-        Title = Path.GetFileName(Path.TrimEndingDirectorySeparator(newPath));
-        TempTitle = Title;
+        SetPath(newPath);
         foreach (var item in Items)
         {
             switch (item)
@@ -173,15 +91,11 @@ public class FolderNode : NodeBase
             : null;
     }
 
-    private void StartEdit()
+    protected override void MoveTo(string newPath)
     {
-        TempTitle = Title;
-        IsEditing = true;
+        Directory.Move(FullPath, newPath);
+        UpdateFolderPath(newPath);
     }
 
-    private void OnDelete()
-    {
-        Io.Dir.Delete(FullPath, true);
-        Parent?.Items.Remove(this);
-    }
+    protected override void DeleteFromDisk() => Io.Dir.Delete(FullPath, true);
 }

@@ -41,24 +41,9 @@ public abstract class MultiNodeFile : NodeBase
         }
     }
 
-    private async Task OnExport()
-    {
-        var zipFile = await new SharingFeature().GetZipFile("export.zip");
-        if (string.IsNullOrEmpty(zipFile))
-        {
-            return;
-        }
-
-        var result = CreateZipShare(Io, zipFile, Files().Select(f => f.FullPath).ToArray(), _client);
-        if (result.IsOk)
-        {
-            Io.Log.Info($"Export created: {zipFile}");
-        }
-        else
-        {
-            Io.Log.Error(result.ErrorValue);
-        }
-    }
+    private Task OnExport() =>
+        new SharingFeature().Export(Io, "export.zip",
+            zipFile => CreateZipShare(Io, zipFile, Files().Select(f => f.FullPath).ToArray(), _client));
 
     private FileNode[] Files() => Items.OfType<FileNode>().ToArray();
 }

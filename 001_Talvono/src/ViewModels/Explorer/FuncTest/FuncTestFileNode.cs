@@ -56,23 +56,10 @@ public class FuncTestFileNode : FileNode
         };
     }
 
-    private async Task OnExport()
+    private Task OnExport()
     {
         var share = new SharingFeature();
-        var zipFile = await share.GetZipFile(Path.GetFileNameWithoutExtension(FullPath) + "_test_export.zip");
-        if (string.IsNullOrEmpty(zipFile))
-        {
-            return;
-        }
-
-        var result = share.ShareFilesFuncTests(Io, zipFile, [FullPath], this.FindParentNode<FuncTestRootNode>().Client);
-        if (result.IsOk)
-        {
-            Io.Log.Info($"Export created: {zipFile}");
-        }
-        else
-        {
-            Io.Log.Error(result.ErrorValue);
-        }
+        return share.Export(Io, Path.GetFileNameWithoutExtension(FullPath) + "_test_export.zip",
+            zipFile => share.ShareFilesFuncTests(Io, zipFile, [FullPath], this.FindParentNode<FuncTestRootNode>().Client));
     }
 }

@@ -52,23 +52,10 @@ public class FuncTestFolderNode : FolderNode
         IsExpanded = true;
     }
 
-    private async Task OnExport()
+    private Task OnExport()
     {
         var share = new SharingFeature();
-        var zipFile = await share.GetZipFile(Title + "_tests_export.zip");
-        if (string.IsNullOrEmpty(zipFile))
-        {
-            return;
-        }
-
-        var result = share.ShareFoldersFuncTests(Io, zipFile, [FullPath], this.FindParentNode<FuncTestRootNode>().Client);
-        if (result.IsOk)
-        {
-            Io.Log.Info($"Export created: {zipFile}");
-        }
-        else
-        {
-            Io.Log.Error(result.ErrorValue);
-        }
+        return share.Export(Io, Title + "_tests_export.zip",
+            zipFile => share.ShareFoldersFuncTests(Io, zipFile, [FullPath], this.FindParentNode<FuncTestRootNode>().Client));
     }
 }

@@ -73,20 +73,7 @@ public class FuncTestRootNode : RootNode
         }
 
         var share = new SharingFeature();
-        var zipFile = await share.GetZipFile(Client.Name + "_tests_export.zip");
-        if (string.IsNullOrEmpty(zipFile))
-        {
-            return;
-        }
-
-        var result = share.ShareFoldersFuncTests(Io, zipFile, [TestsPath], Client);
-        if (result.IsOk)
-        {
-            Io.Log.Info($"Export created: {zipFile}");
-        }
-        else
-        {
-            Io.Log.Error(result.ErrorValue);
-        }
+        await share.Export(Io, Client.Name + "_tests_export.zip",
+            zipFile => share.ShareFoldersFuncTests(Io, zipFile, [TestsPath], Client));
     }
 }

@@ -101,16 +101,10 @@ public class PerfTestFileNode : FileNode
         return null;
     }
 
-    private async Task OnExport()
+    private Task OnExport()
     {
         var share = new SharingFeature();
-        var zipFile = await share.GetZipFile(Path.GetFileNameWithoutExtension(FullPath) + "_test_export.zip");
-        if (string.IsNullOrEmpty(zipFile)) return;
-
-        var rsp = share.ShareFilesPerfTests(Io, zipFile, [FullPath], FindParentNode<PerfTestRootNode>().Client);
-        if (rsp.IsOk)
-            Io.Log.Info($"Export created: {zipFile}");
-        else
-            Io.Log.Error(rsp.ErrorValue);
+        return share.Export(Io, Path.GetFileNameWithoutExtension(FullPath) + "_test_export.zip",
+            zipFile => share.ShareFilesPerfTests(Io, zipFile, [FullPath], FindParentNode<PerfTestRootNode>().Client));
     }
 }

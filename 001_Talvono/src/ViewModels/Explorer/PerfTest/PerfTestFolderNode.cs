@@ -55,16 +55,10 @@ public class PerfTestFolderNode : FolderNode
         GlobalHub.publish(new OpenOverlayMessage(new AddGrpcPerfTestOverlayViewModel([client], FullPath)));
     }
 
-    private async Task OnExport()
+    private Task OnExport()
     {
         var share = new SharingFeature();
-        var zipFile = await share.GetZipFile(Title + "_tests_export.zip");
-        if (string.IsNullOrEmpty(zipFile)) return;
-
-        var rsp = share.ShareFoldersPerfTests(Io, zipFile, [FullPath], this.FindParentNode<PerfTestRootNode>().Client);
-        if (rsp.IsOk)
-            Io.Log.Info($"Export created: {zipFile}");
-        else
-            Io.Log.Error(rsp.ErrorValue);
+        return share.Export(Io, Title + "_tests_export.zip",
+            zipFile => share.ShareFoldersPerfTests(Io, zipFile, [FullPath], this.FindParentNode<PerfTestRootNode>().Client));
     }
 }

@@ -68,16 +68,10 @@ public class PerfTestRootNode : RootNode
 
     private void OnNewFolder() => AddFolder();
 
-    private async Task OnExport()
+    private Task OnExport()
     {
         var share = new SharingFeature();
-        var zipFile = await share.GetZipFile(Client.Name + "_perf_tests_export.zip");
-        if (string.IsNullOrEmpty(zipFile)) return;
-
-        var rsp = share.ShareFoldersPerfTests(Io, zipFile, [PerfPath], Client);
-        if (rsp.IsOk)
-            Io.Log.Info($"Export created: {zipFile}");
-        else
-            Io.Log.Error(rsp.ErrorValue);
+        return share.Export(Io, Client.Name + "_perf_tests_export.zip",
+            zipFile => share.ShareFoldersPerfTests(Io, zipFile, [PerfPath], Client));
     }
 }

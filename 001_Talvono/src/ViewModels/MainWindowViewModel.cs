@@ -72,6 +72,10 @@ public class MainWindowViewModel : ViewModelBase
         SubscribeOnUiThread<OpenChildWindowMessage>(OnOpenChildWindow);
         SubscribeOnUiThread<CloseChildWindowMessage>(OnCloseChildWindow);
         SubscribeOnUiThread<ChildWindowClosedMessage>(OnChildWindowClosed);
+        // The windows of a deleted client's tabs close, taking their tabs with them.
+        SubscribeOnUiThread<ClientDeletedMessage>(m => _childWindows
+            .Where(w => TabHostViewModel.IsOfClient(w.Key, m.Client)).Select(w => w.Value).ToList()
+            .ForEach(w => w.WindowClose?.Invoke()));
         SubscribeOnUiThread<LicenseUpdatedMessage>(m => GlobalHub.publish(new OpenOverlayMessage(new InvalidLicenseOverlayViewModel(m))));
 
         startup.TryRegister(AppLicense.current())

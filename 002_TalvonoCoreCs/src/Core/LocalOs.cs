@@ -15,7 +15,8 @@ public class LocalOs : IOs
     /// The app's instance, over the user's local app data folder.
     /// </summary>
     public static LocalOs Instance { get; } = new(Path.Combine(
-        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Talvono"));
+        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
+        "Talvono"));
 
     public IFileIo File { get; } = new LocalFile();
 

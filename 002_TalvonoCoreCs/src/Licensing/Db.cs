@@ -236,6 +236,7 @@ public sealed class Db : IDatabase
                     .DistinctBy(s => s.Id)
                     .OrderBy(d => d.Name)
                     .AsEnumerable()
+                    .Take(count)
                     .ToList();
 
             var nameResults = col.Find(LiteDB.Query.Contains("Name", term));
@@ -248,6 +249,7 @@ public sealed class Db : IDatabase
                     .DistinctBy(s => s.Id)
                     .OrderBy(d => d.Name)
                     .AsEnumerable()
+                    .Take(count)
                     .ToList();
             }
 

@@ -7,10 +7,13 @@ using Talvono.Core;
 using Talvono.Core.Cs.Diff;
 using Talvono.Core.Infra.Actors;
 using Talvono.Core.Interop.ProjectTypes;
+using Talvono.Features;
 using Talvono.Messages;
 using Talvono.Stubs.GrpcTest;
 using Talvono.Tests.Grpc;
 using Talvono.Tests.Shell;
+using Talvono.ViewModels.Explorer;
+using Talvono.ViewModels.Explorer.FuncTest;
 using Talvono.ViewModels.MainMenu;
 using Talvono.ViewModels.Overlay;
 using Talvono.ViewModels.Tabs;
@@ -115,6 +118,42 @@ public class FuncTestTabTests : IAsyncDisposable
         Assert.Equal(2, test.TestResults.PassCount);
         Assert.Equal("ResponseStream", Saved(tab.TestFile, "$.Validations.Rules[0].MatchConditionTarget"));
         Assert.Equal(2, JArray.Parse(Saved(tab.TestFile, "$.ExpectedResponse")).Count);
+    }
+
+    [Fact]
+    public async Task A_test_cut_and_pasted_on_a_folder_moves_under_that_folder_in_the_tree()
+    {
+        using var tab = await NewTest("moves", "EchoAsync");
+        new MonitorChangesFeature(LocalOs.Instance).Run(_project);
+        var root = _menu.Explorer.Items.Cast<FuncTestRootNode>().First();
+        var node = root.Items.OfType<FuncTestFileNode>().Single();
+        var folderPath = Directory.CreateDirectory(Path.Combine(root.TestsPath, "later")).FullName;
+        await WaitFor(() => root.Items.OfType<FolderNode>().Any());
+        var folder = root.Items.OfType<FolderNode>().Single();
+
+        node.CutCommand.Execute(null);
+        folder.PasteCommand.Execute(null);
+        await WaitFor(() => folder.Items.Contains(node));
+
+        Assert.DoesNotContain(node, root.Items);
+        Assert.Equal(Path.Combine(folderPath, "moves" + Ext.funcTestExt), node.FullPath);
+    }
+
+    [Fact]
+    public async Task A_renamed_test_saves_its_runs_to_its_new_file_under_its_new_title()
+    {
+        using var tab = await NewTest("named", "EchoAsync");
+        var test = (UnaryFuncTestViewModel)tab.ClientMethod!;
+        var node = _menu.Explorer.Items.Cast<FuncTestRootNode>().First().Items.OfType<FuncTestFileNode>().Single();
+        var renamed = Path.Combine(Path.GetDirectoryName(node.FullPath)!, "renamed" + Ext.funcTestExt);
+
+        node.RenameCommand.Execute(null);
+        node.TempTitle = Path.GetFileName(renamed);
+        node.EndEdit();
+        await Run(test.StartCommand);
+
+        Assert.Equal(("renamed", renamed), (tab.Title, tab.TestFile));
+        Assert.Equal("Passed", Saved(renamed, "$.Status"));
     }
 
     /// <summary>

@@ -27,12 +27,31 @@ public static class FileChange<TRoot, TFile> where TRoot : RootNode where TFile 
         }
     }
 
-    public static void Rename(IExplorerItem item, FileChangeMessage msg)
+    /// <summary>
+    /// The node of the renamed file takes the new path; moved to another folder, it moves under the node
+    /// of that folder in its root (whose files lie in rootPathOf(its client path)), or leaves the tree
+    /// when the root shows no such folder.
+    /// </summary>
+    public static void Rename(IExplorerItem item, FileChangeMessage msg, Func<string, string> rootPathOf)
     {
-        if (item is TFile file && file.FullPath == msg.OldFullPath)
+        if (item is not TFile file || file.FullPath != msg.OldFullPath)
         {
-            file.UpdateFilePath(msg.FullPath);
+            return;
         }
+
+        file.UpdateFilePath(msg.FullPath);
+        var dir = Path.GetDirectoryName(msg.FullPath);
+        if (dir == Path.GetDirectoryName(msg.OldFullPath))
+        {
+            return;
+        }
+
+        var root = file.FindParentNode<TRoot>();
+        var parent = Path.TrimEndingDirectorySeparator(rootPathOf(root.ClientPath)) == dir
+            ? root
+            : root.FindChildNode(i => i is FolderNode f && Path.TrimEndingDirectorySeparator(f.FullPath) == dir) as NodeBase;
+        file.Parent?.Items.Remove(file);
+        parent?.AddItem(file);
     }
 
     /// <summary>

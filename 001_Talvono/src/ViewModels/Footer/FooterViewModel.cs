@@ -14,7 +14,9 @@ public class FooterViewModel : ViewModelBase
     public FooterViewModel()
     {
         SubscribeOnUiThread<ClientCompileMessage>(m =>
-            Message = m.InProgress ? $"Compiling {m.ClientName}..." : $"Finished compiling {m.ClientName}");
+            Message = m.InProgress ? $"Compiling {m.ClientName}..."
+                : m.ClientType is null ? $"Compiling {m.ClientName} failed, see the log"
+                : $"Finished compiling {m.ClientName}");
         SubscribeOnUiThread<PerfTestProgressMessage>(m => Message = m.Message);
     }
 

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Talvono.Core;
 using Talvono.Core.Cs;
 using Talvono.Core.Licensing;
@@ -14,6 +15,7 @@ public class InfoMenuItemViewModel : MenuItemViewModel
     public InfoMenuItemViewModel() : base("Info")
     {
         LoadLicenseCommand = CreateCommand(OnLoadLicense);
+        OpenWebsiteCommand = CreateCommand(() => { using var _ = Process.Start(new ProcessStartInfo(WebsiteUrl) { UseShellExecute = true }); });
         LicenseInfoChanges.Subscribe(_ => this.RaisePropertyChanged(nameof(License))).Then(MarkForCleanup);
     }
 
@@ -22,6 +24,16 @@ public class InfoMenuItemViewModel : MenuItemViewModel
     public License License => LicenseInfo.License;
 
     public ICommand LoadLicenseCommand { get; }
+
+    /// <summary>
+    /// The maker's site, as its licence service names it.
+    /// </summary>
+    public string WebsiteUrl => "http://www.bravino.example";
+
+    /// <summary>
+    /// Opens the site with the desktop's browser.
+    /// </summary>
+    public ICommand OpenWebsiteCommand { get; }
 
     /// <summary>
     /// The same steps as the invalid-licence overlay's Load license.

@@ -1,5 +1,7 @@
+using System.Reactive.Linq;
 using System.Reflection;
 using Talvono.Core;
+using Talvono.Core.Cs;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Features;
 using Talvono.Grpc;
@@ -11,27 +13,36 @@ namespace Talvono.ViewModels.Tabs;
 
 /// <summary>
 /// The tab of a functional test file: the test of the kind of its method (unary, server streaming,
-/// client streaming, duplex), once its client is compiled. The test is saved when the tab closes.
+/// client streaming, duplex), once its client is compiled. The test is saved when the tab closes, to
+/// its file where it is then.
 /// </summary>
 public sealed class FuncTestTabViewModel : TabViewModelBase
 {
+    private readonly FuncTestFileNode _node;
+    private readonly FuncTestRootNode _root;
     private ViewModelBase? _clientMethod;
     private Action? _save;
 
     public FuncTestTabViewModel(FuncTestFileNode node)
     {
-        var root = node.FindParentNode<FuncTestRootNode>();
-        Client = root.Client;
-        TestFile = node.FullPath;
-        Title = Path.GetFileNameWithoutExtension(TestFile);
-        SubTitle = $"{Client.Name}: {Path.GetRelativePath(root.TestsPath, TestFile)}";
+        _node = node;
+        _root = node.FindParentNode<FuncTestRootNode>();
+        Client = _root.Client;
+        node.WhenAnyValue(n => n.FullPath).Skip(1).Subscribe(_ =>
+        {
+            this.RaisePropertyChanged(nameof(Title));
+            this.RaisePropertyChanged(nameof(SubTitle));
+        }).Then(MarkForCleanup);
         IsBusy = true;
-        Loaded = Load(root.ClientType);
+        Loaded = Load(_root.ClientType);
     }
 
     public ClientGroup Client { get; }
 
-    public string TestFile { get; }
+    /// <summary>
+    /// The test's file, where its node is: it follows a rename or a move.
+    /// </summary>
+    public string TestFile => _node.FullPath;
 
     /// <summary>
     /// The test; null until it is loaded, and when it cannot be.
@@ -47,9 +58,9 @@ public sealed class FuncTestTabViewModel : TabViewModelBase
     /// </summary>
     public Task Loaded { get; }
 
-    public override string Title { get; }
+    public override string Title => Path.GetFileNameWithoutExtension(TestFile);
 
-    public override string SubTitle { get; }
+    public override string SubTitle => $"{Client.Name}: {Path.GetRelativePath(_root.TestsPath, TestFile)}";
 
     /// <summary>
     /// The test file: one tab per test.
@@ -114,6 +125,7 @@ public sealed class FuncTestTabViewModel : TabViewModelBase
         where TReq : UnaryReqViewModel where TResp : ViewModelBase
     {
         test.Init();
+        _node.WhenAnyValue(n => n.FullPath).Subscribe(path => test.TestFile = path).Then(MarkForCleanup);
         if (readable)
         {
             _save = test.Save;

@@ -1,3 +1,4 @@
+using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Messages;
 
 namespace Talvono.ViewModels.Tabs;
@@ -22,6 +23,7 @@ public class TabHostViewModel : ViewModelBase
         SubscribeOnUiThread<CloseAllOtherTabsMessage>(m => CloseAll(t => t != m.Tab));
         SubscribeOnUiThread<CloseAllTabsMessage>(_ => CloseAll(_ => true));
         SubscribeOnUiThread<RemoveTabMessage>(m => Items.Remove(m.Tab));
+        SubscribeOnUiThread<ClientDeletedMessage>(m => CloseAll(t => IsOfClient(t, m.Client)));
     }
 
     public ObservableCollection<ITabViewModel> Items { get; } = [];
@@ -56,6 +58,12 @@ public class TabHostViewModel : ViewModelBase
 
         SelectedItem = open ?? tab;
     }
+
+    /// <summary>
+    /// Whether the tab shows something in the client's folder: a method, a request or a test of it.
+    /// </summary>
+    public static bool IsOfClient(ITabViewModel tab, ClientGroup client) =>
+        tab.Id?.StartsWith(client.Path + Path.DirectorySeparatorChar) == true;
 
     private void Close(ITabViewModel tab)
     {

@@ -141,8 +141,8 @@ public class FuncTestExplorerViewModel : ExplorerViewModel<FuncTestRootNode>
     }
 
     /// <summary>
-    /// Test files update their nodes; paths without an extension are folders of a client's tests. A move
-    /// to another folder is the removal of the old node and a new node in the new folder.
+    /// Test files update their nodes; paths without an extension are folders of a client's tests. A folder
+    /// moved to another folder is the removal of the old node and a new node in the new folder.
     /// </summary>
     private void OnFileChanged(FileChangeMessage msg)
     {
@@ -152,7 +152,7 @@ public class FuncTestExplorerViewModel : ExplorerViewModel<FuncTestRootNode>
             return;
         }
 
-        if (msg.ChangeType == WatcherChangeTypes.Renamed &&
+        if (msg.ChangeType == WatcherChangeTypes.Renamed && extension == "" &&
             Path.GetDirectoryName(msg.FullPath) != Path.GetDirectoryName(msg.OldFullPath))
         {
             OnFileChanged(new FileChangeMessage(msg.OldFullPath, msg.OldFullPath, WatcherChangeTypes.Deleted));
@@ -183,8 +183,8 @@ public class FuncTestExplorerViewModel : ExplorerViewModel<FuncTestRootNode>
                     i => i is FuncTestFileNode);
                 break;
             case WatcherChangeTypes.Renamed:
-                NodeWalker.Walk(Items.ToArray(), msg, FileChange<FuncTestRootNode, FuncTestFileNode>.Rename,
-                    i => i is FuncTestFileNode);
+                NodeWalker.Walk(Items.ToArray(), msg, (i, m) => FileChange<FuncTestRootNode, FuncTestFileNode>.Rename(i, m,
+                    FuncTestStructure.getTestsPath), i => i is FuncTestFileNode);
                 break;
             case WatcherChangeTypes.Created:
                 NodeWalker.Walk(Items.ToArray(), msg,

@@ -58,7 +58,7 @@ public class PerfTestExplorerViewModel : ExplorerViewModel<PerfTestRootNode>
             var node = cg.FindChildNode(c => c is PerfTestFileNode t && t.FullPath == arg.FullPath);
             if (node == null) return;
 
-            GlobalHub.publish(new OpenTabMessage(TabFactory.From(node, Io)));
+            if (TabFactory.From(node, Io) is { } tab) GlobalHub.publish(new OpenTabMessage(tab));
         });
     }
 
@@ -130,7 +130,8 @@ public class PerfTestExplorerViewModel : ExplorerViewModel<PerfTestRootNode>
                 // Rename visits only perf-test file nodes. Create visits roots and folders, the
                 // nodes that can hold a new file.
                 NodeWalker.Walk(Items.ToArray(), obj,
-                    FileChange<PerfTestRootNode, PerfTestFileNode>.Rename, i => i is PerfTestFileNode);
+                    (i, msg) => FileChange<PerfTestRootNode, PerfTestFileNode>.Rename(i, msg,
+                        Talvono.Core.PerfTestStructure.getPerfPath), i => i is PerfTestFileNode);
             }
 
             if (obj.ChangeType == WatcherChangeTypes.Created)

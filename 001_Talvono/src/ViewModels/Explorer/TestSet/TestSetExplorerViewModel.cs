@@ -57,7 +57,7 @@ public class TestSetExplorerViewModel : ExplorerViewModel<TestSetRootNode>
         var node = cg.FindChildNode(c => c is TestSetFileNode t && t.FullPath == arg.FullPath);
         if (node == null) return;
 
-        GlobalHub.publish(new OpenTabMessage(TabFactory.From(node, Io)));
+        if (TabFactory.From(node, Io) is { } tab) GlobalHub.publish(new OpenTabMessage(tab));
     }
 
     protected override TestSetRootNode CreateRootNode(ClientGroup cg, Type? type = null)
@@ -128,7 +128,8 @@ public class TestSetExplorerViewModel : ExplorerViewModel<TestSetRootNode>
                 // Rename visits only test-set file nodes. Create visits roots and folders, the
                 // nodes that can hold a new file.
                 NodeWalker.Walk(Items.ToArray(), obj,
-                    FileChange<TestSetRootNode, TestSetFileNode>.Rename, i => i is TestSetFileNode);
+                    (i, msg) => FileChange<TestSetRootNode, TestSetFileNode>.Rename(i, msg,
+                        Talvono.Core.TestSetStructure.getTestSetPath), i => i is TestSetFileNode);
             }
 
             if (obj.ChangeType == WatcherChangeTypes.Created)

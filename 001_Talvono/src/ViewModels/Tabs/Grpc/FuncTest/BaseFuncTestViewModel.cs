@@ -51,7 +51,10 @@ public abstract class BaseFuncTestViewModel<TReq, TResp> : ViewModelBase
 
     public MethodInfo Method { get; }
 
-    public string TestFile { get; }
+    /// <summary>
+    /// Set anew when the file is renamed or moved.
+    /// </summary>
+    public string TestFile { get; set; }
 
     public ClientGroup Client
     {

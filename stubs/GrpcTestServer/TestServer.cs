@@ -1,3 +1,4 @@
+// Stand-in gRPC server (stubs/GrpcTestServer), started in-process on a port of 127.0.0.1, for the app's tests.
 using System.Net;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 

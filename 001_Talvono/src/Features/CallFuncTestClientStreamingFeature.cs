@@ -32,6 +32,6 @@ public class CallFuncTestClientStreamingFeature
     {
         var started = Stopwatch.GetTimestamp();
         var result = await FuncTestRun.clientStreaming(_testData, _methodParams, (IEnumerable)_requestStream, _config);
-        return (result, FuncTestRunContext.after(started, result.Response, _testData.Details.Name, _io));
+        return (result, FuncTestRunContext.After(started, result.Response, _testData.Details.Name, _io));
     }
 }

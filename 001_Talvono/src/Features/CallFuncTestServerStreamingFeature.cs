@@ -28,6 +28,6 @@ public class CallFuncTestServerStreamingFeature
     {
         var started = Stopwatch.GetTimestamp();
         var result = await FuncTestRun.serverStreaming(_testData, _methodParams, _config);
-        return (result, FuncTestRunContext.after(started, result.Response, _testData.Details.Name, _io));
+        return (result, FuncTestRunContext.After(started, result.Response, _testData.Details.Name, _io));
     }
 }

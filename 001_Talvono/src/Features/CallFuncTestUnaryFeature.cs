@@ -27,6 +27,6 @@ public class CallFuncTestUnaryFeature
     {
         var started = Stopwatch.GetTimestamp();
         var result = await FuncTestRun.unary(_testData, _methodParams, _config);
-        return (result, FuncTestRunContext.after(started, result.Response, _testData.Details.Name, _io));
+        return (result, FuncTestRunContext.After(started, result.Response, _testData.Details.Name, _io));
     }
 }

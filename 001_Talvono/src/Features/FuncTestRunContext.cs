@@ -14,7 +14,7 @@ public sealed record FuncTestRunContext(FSharpOption<TimeSpan> Elapsed)
     /// The context of a run started at started (a Stopwatch timestamp) whose call ended as call; a
     /// failed call is logged.
     /// </summary>
-    internal static FuncTestRunContext after(long started, CallResponse call, string testName, IOs io)
+    internal static FuncTestRunContext After(long started, CallResponse call, string testName, IOs io)
     {
         if (call.Error is { } e) io.Log.Warn($"The call of {testName} failed: {e.StatusCode} {e.Status.Detail}");
         return new FuncTestRunContext(FSharpOption<TimeSpan>.Some(call.Elapsed ?? Stopwatch.GetElapsedTime(started)));

@@ -1,3 +1,4 @@
+// Stand-in gRPC server (stubs/GrpcTestServer): headers, trailer, delay and failure around each reply.
 using Grpc.Core;
 
 namespace Talvono.Stubs.GrpcTest;

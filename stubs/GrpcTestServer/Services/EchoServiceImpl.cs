@@ -1,3 +1,4 @@
+// Stand-in gRPC server (stubs/GrpcTestServer), its EchoService: echoes requests in every call kind.
 using Grpc.Core;
 
 namespace Talvono.Stubs.GrpcTest;

@@ -1,4 +1,4 @@
-using Google.Protobuf.WellKnownTypes;
+// Stand-in gRPC server (stubs/GrpcTestServer), its TypesService: Roundtrip replies with its request as it came.
 using Grpc.Core;
 
 namespace Talvono.Stubs.GrpcTest;
@@ -9,11 +9,5 @@ internal sealed class TypesServiceImpl : TypesService.TypesServiceBase
     {
         await CallBehaviour.BeginAsync(context, "roundtrip");
         return request;
-    }
-
-    public override async Task<PingReply> Ping(Empty request, ServerCallContext context)
-    {
-        await CallBehaviour.BeginAsync(context, "ping");
-        return new PingReply { Message = "pong" };
     }
 }

@@ -53,7 +53,7 @@ public class ClientExplorerTests : IDisposable
         await overlay.Okay();
 
         Assert.Equal(["talvono.test.EchoService", "talvono.test.TypesService"], overlay.DiscoveredServices.Order());
-        Assert.Equal(["RoundtripAsync", "PingAsync"], await MethodsAfterCompile("Types"));
+        Assert.Equal(["RoundtripAsync"], await MethodsAfterCompile("Types"));
     }
 
     [Fact]

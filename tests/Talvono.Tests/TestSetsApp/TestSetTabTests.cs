@@ -86,9 +86,7 @@ public class TestSetTabTests : IAsyncDisposable
         var summary = host.TestSetSummaryResults;
         Assert.Equal((1, 1, 0), (summary.PassCount, summary.FailedCount, summary.IgnoredCount));
         Assert.Equal(TestSetStatus.Failed, summary.OverallStatus);
-        Assert.True(File.Exists(host.ReportFile));
-        Assert.Equal(Path.GetDirectoryName(host.FilePath), Path.GetDirectoryName(host.ReportFile));
-        Assert.EndsWith(Ext.reportExt, host.ReportFile);
+        Assert.Single(Directory.GetFiles(Path.GetDirectoryName(host.FilePath)!, "*" + Ext.reportExt));
     }
 
     /// <summary>

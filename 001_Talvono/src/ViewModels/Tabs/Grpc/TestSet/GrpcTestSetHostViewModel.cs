@@ -10,12 +10,9 @@ using System.Windows.Input;
 using Microsoft.FSharp.Core;
 using Talvono.Core;
 using Talvono.Core.Cs;
-using Talvono.Core.Cs.Reporting.PdfReport;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Features;
 using Talvono.Grpc;
-using Talvono.Reports;
-using Talvono.Utils;
 using Talvono.ViewModels.Explorer.TestSet;
 using Talvono.ViewModels.Tabs.Grpc.FuncTest;
 using static Talvono.Core.FuncTestStructure;
@@ -37,7 +34,6 @@ public class GrpcTestSetHostViewModel : ViewModelBase
     private string _name;
     private bool _runSequentially;
     private FuncTestSelection? _selectedFuncTest;
-    private string? _reportFile;
     /// <summary>
     /// Replaced by a fresh source on every start, so a stop only cancels the run that is current at
     /// that moment.
@@ -62,8 +58,6 @@ public class GrpcTestSetHostViewModel : ViewModelBase
         StartCommand = CreateCommand(OnStart);
         StopCommand = CreateCommand(OnStop);
         AddFuncTestCommand = CreateCommand(OnAddFuncTest);
-        OpenReportCommand = CreateCommand(OnOpenReport);
-        SaveReportAsPdfCommand = CreateCommand(OnSaveReportAsPdf);
 
         AutoCompleteValues = new AutoComplete(_client.Path);
         LicenseInfoChanges.Subscribe(_ => this.RaisePropertyChanged(nameof(IsEnabled))).Then(MarkForCleanup);
@@ -118,31 +112,6 @@ public class GrpcTestSetHostViewModel : ViewModelBase
     public ICommand StartCommand { get; }
     public ICommand StopCommand { get; }
 
-    /// <summary>
-    /// The HTML report the last run wrote beside the set; null before the first run.
-    /// </summary>
-    public string? ReportFile
-    {
-        get => _reportFile;
-        private set
-        {
-            RaiseAndSetIfChanged(ref _reportFile, value);
-            this.RaisePropertyChanged(nameof(HasReport));
-        }
-    }
-
-    public bool HasReport => ReportFile != null;
-
-    /// <summary>
-    /// Shows the last report in the desktop's browser.
-    /// </summary>
-    public ICommand OpenReportCommand { get; }
-
-    /// <summary>
-    /// Prints the last report to a PDF file the user picks.
-    /// </summary>
-    public ICommand SaveReportAsPdfCommand { get; }
-
     public AutoComplete AutoCompleteValues { get; }
     public ICommand AddFuncTestCommand { get; }
 
@@ -158,21 +127,6 @@ public class GrpcTestSetHostViewModel : ViewModelBase
         await TryCompileClient();
     }
 
-    private void OnOpenReport()
-    {
-        if (ReportFile != null) new BrowserReportVisualizer { HtmlFile = ReportFile }.Show();
-    }
-
-    private async Task OnSaveReportAsPdf()
-    {
-        if (ReportFile is not { } report) return;
-        var (selected, pdf) = await DialogUtils.SaveFile("Save the report as PDF",
-            Path.GetFileNameWithoutExtension(report) + ".pdf", "PDF (*.pdf)", ["*.pdf"]);
-        if (!selected) return;
-
-        await Task.Run(() => HtmlToPdf.Convert(Io.File.ReadAllText(report), pdf));
-        Io.Log.Info($"PDF written: {pdf}");
-    }
 
     public override void Dispose()
     {
@@ -230,7 +184,6 @@ public class GrpcTestSetHostViewModel : ViewModelBase
         var runner = new CallTestSetFeature(Io, funcTestDataParams, _runSequentially, clientConfig, _runSource.Token)
             { TestSetFile = FilePath, TestSet = new TestSetDetails(Name, Description, RunSequentially) };
         var results = await runner.Run();
-        ReportFile = runner.ReportFile ?? ReportFile;
 
         for (var i = 0; i < results.Length; i++)
         {

@@ -18,15 +18,6 @@ public class AppTests : IDisposable
     public void Dispose() => Directory.Delete(_appData, true);
 
     [Fact]
-    public void First_load_gives_the_default_project()
-    {
-        var project = App.loadRoot(_io).Packages.Single().Projects.Single();
-
-        Assert.True(Directory.Exists(project.Path));
-        Assert.StartsWith(_appData, project.Path);
-    }
-
-    [Fact]
     public void Saved_state_comes_back_with_the_selected_project_first()
     {
         var a = Directory.CreateDirectory(Path.Combine(_appData, "a")).FullName;

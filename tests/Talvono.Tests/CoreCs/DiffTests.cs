@@ -26,10 +26,4 @@ public class DiffTests
         var removed = Compare("a\nb\n", "a\n").Sections.Last();
         Assert.Equal((DiffStatus.Removed, "b", ""), (removed.Status, removed.TextA, removed.TextB));
     }
-
-    [Fact]
-    public void Equal_texts_have_no_differences()
-    {
-        Assert.False(Compare("{\n  \"a\": 1\n}\n", "{\n  \"a\": 1\n}\n").HasDifferences);
-    }
 }

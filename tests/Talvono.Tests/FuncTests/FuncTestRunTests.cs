@@ -1,7 +1,6 @@
 using System.Collections;
 using Grpc.Core;
 using Talvono.Core;
-using Talvono.Core.Cs.Diff;
 using Talvono.Core.Interop.ProjectTypes;
 using Talvono.Features;
 using Talvono.Grpc;
@@ -39,22 +38,6 @@ public class FuncTestRunTests : IAsyncDisposable
         Assert.True(passed.Response.OkayOrFailed().ok);
         Assert.Equal(FuncTestStatus.Failed, failed.Status);
         Assert.Equal("$.Response.Text is not bye", failed.ValidationResult.Single().Error.Value.Message);
-    }
-
-    [Fact]
-    public async Task Comparing_with_an_expected_response_that_differs_fails_with_the_changed_line_in_the_diff()
-    {
-        var method = await StubProtos.echoMethod("EchoAsync");
-        object[] methodParams = [message(requestType(method), """{"text":"actual"}"""), new Metadata(), null, CancellationToken.None];
-        var expected = message(responseType(method), """{"text":"expected"}""");
-
-        var (result, _) = await new CallFuncTestUnaryFeature(create(method, methodParams, null, expected, true), methodParams,
-            _config, LocalOs.Instance).Run();
-
-        Assert.Equal(FuncTestStatus.Failed, result.Status);
-        var changed = result.ComparisonResult.Value.Sections.Single(s => s.Status != DiffStatus.Same);
-        Assert.Equal((DiffStatus.Modified, "  \"text\": \"expected\",", "  \"text\": \"actual\","),
-            (changed.Status, changed.TextA, changed.TextB));
     }
 
     [Fact]

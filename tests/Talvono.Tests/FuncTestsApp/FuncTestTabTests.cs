@@ -125,7 +125,7 @@ public class FuncTestTabTests : IAsyncDisposable
     {
         using var tab = await NewTest("moves", "EchoAsync");
         new MonitorChangesFeature(LocalOs.Instance).Run(_project);
-        var root = _menu.Explorer.Items.Cast<FuncTestRootNode>().First();
+        var root = _menu.Explorer.GetRootNodes().Single();
         var node = root.Items.OfType<FuncTestFileNode>().Single();
         var folderPath = Directory.CreateDirectory(Path.Combine(root.TestsPath, "later")).FullName;
         await WaitFor(() => root.Items.OfType<FolderNode>().Any());
@@ -144,7 +144,7 @@ public class FuncTestTabTests : IAsyncDisposable
     {
         using var tab = await NewTest("named", "EchoAsync");
         var test = (UnaryFuncTestViewModel)tab.ClientMethod!;
-        var node = _menu.Explorer.Items.Cast<FuncTestRootNode>().First().Items.OfType<FuncTestFileNode>().Single();
+        var node = _menu.Explorer.GetRootNodes().Single().Items.OfType<FuncTestFileNode>().Single();
         var renamed = Path.Combine(Path.GetDirectoryName(node.FullPath)!, "renamed" + Ext.funcTestExt);
 
         node.RenameCommand.Execute(null);
@@ -162,6 +162,7 @@ public class FuncTestTabTests : IAsyncDisposable
     /// </summary>
     private async Task<FuncTestTabViewModel> NewTest(string name, string method)
     {
+        _menu.Explorer.Load(_project);
         var addClient = new AddGrpcServiceOverlayViewModel(_project)
         {
             IsProtoFilesChecked = true, ProtoFile = Path.Combine(StubProtos.Dir, "echo.proto"),
@@ -169,7 +170,8 @@ public class FuncTestTabTests : IAsyncDisposable
         };
         await addClient.Discover();
         await addClient.Okay();
-        _menu.Explorer.Load(_project);
+        // The compiled client shows in the tree, as in the app once it is added.
+        await WaitFor(() => _menu.Explorer.GetRootNodes().Any(r => r.ClientType is not null));
         var client = ClientStructure.loadClients(LocalOs.Instance, _project).Single();
         FuncTestTabViewModel? tab = null;
         using var opened = GlobalHub.subscribe<OpenTabMessage>(m => tab = m.Tab as FuncTestTabViewModel);

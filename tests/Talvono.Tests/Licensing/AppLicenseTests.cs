@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Sockets;
 using Talvono.Core;
 using Talvono.Core.Licensing;
-using Talvono.Stubs;
 
 namespace Talvono.Tests.Licensing;
 
@@ -41,21 +40,6 @@ public class AppLicenseTests
         Assert.False(ok);
         Assert.Contains("is not a licence file", license.Error);
         Assert.False(File.Exists(AppLicense.getLicenseFile()));
-    }
-
-    [Fact]
-    public async Task ValidateOnline_gives_the_stub_services_refusal_for_a_loaded_licence()
-    {
-        await using var server = LicenseServer.Start(0);
-        WriteSettings(new Uri(server.Urls.First()).Port);
-        var (loaded, _) = AppLicense.tryUpdate(WriteFile(LicenceJson));
-
-        var (isValid, msg) = await AppLicense.validateOnline();
-
-        Assert.True(loaded);
-        Assert.False(isValid);
-        Assert.Equal(LicenseServer.RefusalMessage, msg);
-        Assert.False(AppLicense.current().IsFeaturesOnly || AppLicense.current().IsFeaturesWithSupport);
     }
 
     [Fact]

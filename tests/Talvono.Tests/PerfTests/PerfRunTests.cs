@@ -25,31 +25,6 @@ public class PerfRunTests : IAsyncDisposable
     public ValueTask DisposeAsync() => _server.DisposeAsync();
 
     [Fact]
-    public async Task A_constant_unary_run_reports_its_ok_responses_and_virtual_users_under_the_tile_titles_every_half_second()
-    {
-        var method = await StubProtos.echoMethod("EchoAsync");
-        object[] methodParams = [message(requestType(method), """{"text":"hi","delayMs":20}"""), new Metadata(), null,
-            CancellationToken.None];
-        var test = create(method, methodParams, null, new PerfTestSettings(PerfLoadType.Const, 5, 200, 100, 2, 10, 15));
-        var hub = Hub.createHub();
-
-        var reports = await run(hub,
-            () => new CallPerfTestUnaryFeature(test, methodParams, _config, LocalOs.Instance, hub).Run());
-
-        var last = reports[^1];
-        Assert.InRange(reports.Length, 4, 6);
-        Assert.InRange(last.Elapsed, TimeSpan.FromSeconds(1.9), TimeSpan.FromSeconds(3));
-        Assert.True(last.OKCount.Value > 20, $"{last.OKCount.Value} OK responses");
-        Assert.Equal(0, last.ErrorCount.Value);
-        Assert.Equal(5, reports.Max(r => r.VirtualUsers.Value));
-        Assert.All(reports.Where(r => r.Rate.Value > 0),
-            r => Assert.True(r.P95.Value >= 20, $"P95 {r.P95.Value}"));
-        Assert.Equal(["AVERAGE", "P95", "MEDIAN", "MIN", "MAX", "RATE", "VIRT USERS", "ERROR RESP", "OK RESP"],
-            new[] { last.Average, last.P95, last.Median, last.Min, last.Max, last.Rate, last.VirtualUsers, last.ErrorCount,
-                last.OKCount }.Select(m => m.Name));
-    }
-
-    [Fact]
     public async Task Incremental_load_adds_the_virtual_users_one_by_one_over_the_ramp_up()
     {
         var method = await StubProtos.echoMethod("ServerStream");

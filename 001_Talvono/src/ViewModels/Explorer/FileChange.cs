@@ -47,9 +47,7 @@ public static class FileChange<TRoot, TFile> where TRoot : RootNode where TFile 
         }
 
         var root = file.FindParentNode<TRoot>();
-        var parent = Path.TrimEndingDirectorySeparator(rootPathOf(root.ClientPath)) == dir
-            ? root
-            : root.FindChildNode(i => i is FolderNode f && Path.TrimEndingDirectorySeparator(f.FullPath) == dir) as NodeBase;
+        var parent = Holds(root, dir, rootPathOf) ? root : root.FindChildNode(i => Holds(i, dir, rootPathOf)) as NodeBase;
         file.Parent?.Items.Remove(file);
         parent?.AddItem(file);
     }
@@ -61,14 +59,7 @@ public static class FileChange<TRoot, TFile> where TRoot : RootNode where TFile 
     public static void Create(IExplorerItem item, FileChangeMessage msg, Func<string, TFile> newFile,
         Func<string, string> rootPathOf)
     {
-        var dir = item switch
-        {
-            TRoot root => rootPathOf(root.ClientPath),
-            FolderNode folder => folder.FullPath,
-            _ => null,
-        };
-        if (dir == null ||
-            Path.TrimEndingDirectorySeparator(dir) != Path.GetDirectoryName(msg.FullPath) ||
+        if (!Holds(item, Path.GetDirectoryName(msg.FullPath), rootPathOf) ||
             item.Items.Any(i => i is FileNode f && f.FullPath == msg.FullPath))
         {
             return;
@@ -78,5 +69,20 @@ public static class FileChange<TRoot, TFile> where TRoot : RootNode where TFile 
         node.Init();
         ((NodeBase)item).AddItem(node);
         item.IsExpanded = true;
+    }
+
+    /// <summary>
+    /// Whether item is the node of the files in dir: a root, whose files lie in rootPathOf(its client path),
+    /// or a folder.
+    /// </summary>
+    private static bool Holds(IExplorerItem item, string? dir, Func<string, string> rootPathOf)
+    {
+        var path = item switch
+        {
+            TRoot root => rootPathOf(root.ClientPath),
+            FolderNode folder => folder.FullPath,
+            _ => null,
+        };
+        return path != null && Path.TrimEndingDirectorySeparator(path) == dir;
     }
 }

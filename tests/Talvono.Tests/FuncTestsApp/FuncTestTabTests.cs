@@ -14,6 +14,7 @@ using Talvono.Tests.Grpc;
 using Talvono.Tests.Shell;
 using Talvono.ViewModels.Explorer;
 using Talvono.ViewModels.Explorer.FuncTest;
+using Talvono.ViewModels.Explorer.PerfTest;
 using Talvono.ViewModels.MainMenu;
 using Talvono.ViewModels.Overlay;
 using Talvono.ViewModels.Tabs;
@@ -137,6 +138,29 @@ public class FuncTestTabTests : IAsyncDisposable
 
         Assert.DoesNotContain(node, root.Items);
         Assert.Equal(Path.Combine(folderPath, "moves" + Ext.funcTestExt), node.FullPath);
+    }
+
+    [Fact]
+    public async Task A_folder_cut_in_the_func_test_tree_and_pasted_in_the_perf_test_tree_stays_where_it_was()
+    {
+        using var tab = await NewTest("stays", "EchoAsync");
+        var root = _menu.Explorer.GetRootNodes().Single();
+        var folderPath = Directory.CreateDirectory(Path.Combine(root.TestsPath, "grp")).FullName;
+        var perfPath = Directory.CreateDirectory(Path.Combine(PerfTestStructure.getPerfPath(root.ClientPath), "perf")).FullName;
+        root.Init();
+        var folder = root.Items.OfType<FolderNode>().Single();
+        using var perf = new PerfTestExplorerViewModel();
+        perf.Load(_project);
+
+        folder.CutCommand.Execute(null);
+        await WaitFor(() => folder.IsCut);
+        perf.GetRootNodes().Single().Items.OfType<FolderNode>().Single().PasteCommand.Execute(null);
+        // Nothing to wait for when the paste rightly does nothing; a wrong move would be done by then.
+        await Task.Delay(500);
+
+        Assert.True(Directory.Exists(folderPath));
+        Assert.Empty(Directory.GetFileSystemEntries(perfPath));
+        Assert.Contains(folder, root.Items);
     }
 
     [Fact]

@@ -288,13 +288,14 @@ public abstract class ExplorerViewModel<TRoot> : ViewModelBase where TRoot : Roo
     }
 
     /// <summary>
-    /// Keeps what was cut or copied last; cut nodes show as cut until the paste.
+    /// Keeps what was cut or copied last in this tree (another tree's cut or copy empties it); cut nodes
+    /// show as cut until the paste.
     /// </summary>
     private void OnCutCopyMessage(CutCopyNodeMessage msg)
     {
         SetCut(_clipboard, false);
-        _clipboard = msg;
-        SetCut(msg, msg.IsCut);
+        _clipboard = msg.Nodes is [var node, ..] && RootOf(node) is not null ? msg : null;
+        SetCut(_clipboard, msg.IsCut);
     }
 
     /// <summary>

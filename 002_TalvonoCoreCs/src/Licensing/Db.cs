@@ -13,7 +13,7 @@ public sealed class Db : IDatabase
     private int counter;
     private LiteDatabase? db;
     private string dbFile;
-    private static DbCache cache = new();
+    private readonly DbCache cache = new();
 
     public Db(string dbFile, object sync)
     {
@@ -65,9 +65,11 @@ public sealed class Db : IDatabase
             var col = db!.GetCollection<T>();
             col.EnsureIndex(c => c.Id);
             var dto = col.FindById(id);
+            if (dto == null) return false;
             dto.IsDeleted = true;
             col.Update(dto);
             db.Commit();
+            cache.Clear<T>();
             return true;
         }
     }
@@ -83,6 +85,7 @@ public sealed class Db : IDatabase
             foreach (var dto in dtos) dto.IsDeleted = true;
             col.Update(dtos);
             db.Commit();
+            cache.Clear<T>();
 
             return dtos.Count;
         }
@@ -113,7 +116,8 @@ public sealed class Db : IDatabase
             if (EnableCaching)
             {
                 var items = default(IEnumerable<T>);
-                if (cache.TryFind(filter, ref items)) return items!;
+                if (cache.TryFind(filter, ref items))
+                    return includeDeleted ? items!.ToList() : items!.Where(t => !t.IsDeleted).ToList();
             }
 
             var col = db!.GetCollection<T>();
@@ -123,10 +127,7 @@ public sealed class Db : IDatabase
             var dtos = col.Find(filter).ToList();
             var results = includeDeleted ? dtos.ToList() : dtos.Where(t => !t.IsDeleted).ToList();
             if (EnableCaching)
-            {
-                foreach (var result in results)
-                    cache.Add(result);
-            }
+                CacheAll(col);
 
             return results;
         }
@@ -147,10 +148,8 @@ public sealed class Db : IDatabase
             var col = db!.GetCollection<T>();
             col.EnsureIndex(c => c.Id);
             var result = col.FindById(id);
-            if (EnableCaching)
-            {
-                cache.Add(result);
-            }
+            if (EnableCaching && result != null)
+                CacheAll(col);
 
             return result;
         }
@@ -214,6 +213,8 @@ public sealed class Db : IDatabase
                 db.Commit();
             }
 
+            cache.Clear<T>();
+
             return dto.Id;
         }
     }
@@ -256,6 +257,16 @@ public sealed class Db : IDatabase
             return nameResults.Concat(dscResults).Where(s => !s.IsDeleted | includeDeleted).DistinctBy(s => s.Id).OrderBy(d =>
                 d.Name).AsEnumerable().Take(count).ToList();
         }
+    }
+
+    /// <summary>
+    /// The cache answers a filter only from a whole collection, so a miss caches every row of T.
+    /// </summary>
+    private void CacheAll<T>(ILiteCollection<T> col)
+    {
+        cache.Clear<T>();
+        foreach (var item in col.FindAll())
+            cache.Add(item);
     }
 
     private void Release()

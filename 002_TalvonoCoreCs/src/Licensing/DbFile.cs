@@ -66,6 +66,7 @@ public sealed class DbFile
         {
             var ms = new MemoryStream();
             file.CopyTo(ms);
+            ms.Position = 0;
             return (true, ms);
         }
 
@@ -75,7 +76,7 @@ public sealed class DbFile
     public Task Save(string fileId, Stream stream)
     {
         var file = this.db!.FileStorage.FindById(fileId);
-        using var fs = file.OpenWrite();
+        using var fs = this.db!.FileStorage.OpenWrite(fileId, file?.Filename ?? fileId);
         stream.Seek(0, SeekOrigin.Begin);
         stream.CopyTo(fs);
         return Task.CompletedTask;

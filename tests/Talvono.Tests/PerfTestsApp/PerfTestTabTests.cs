@@ -7,14 +7,18 @@ using Microsoft.FSharp.Core;
 using ReactiveUI;
 using Talvono.Core;
 using Talvono.Core.Interop.ProjectTypes;
+using Talvono.Features;
 using Talvono.Grpc;
 using Talvono.Stubs.GrpcTest;
 using Talvono.Tests.Calls;
 using Talvono.Tests.Grpc;
 using Talvono.Tests.Shell;
+using Talvono.ViewModels.Explorer;
 using Talvono.ViewModels.Explorer.PerfTest;
+using Talvono.ViewModels.Explorer.TestSet;
 using Talvono.ViewModels.Footer;
 using Talvono.ViewModels.Tabs;
+using Talvono.ViewModels.Tabs.Grpc;
 using Talvono.ViewModels.Tabs.Grpc.PerfTest;
 using static Talvono.Tests.FuncTests.FuncTestData;
 using static Talvono.Tests.PerfTests.PerfTestData;
@@ -25,6 +29,7 @@ namespace Talvono.Tests.PerfTestsApp;
 /// A performance test of the test server's EchoAsync, opened from the perf test tree as the app
 /// opens it, with no valid licence.
 /// </summary>
+[Collection(AppStateCollection.Name)]
 public class PerfTestTabTests : IAsyncDisposable
 {
     private readonly TestServer _server = TestServer.Start(0);
@@ -66,19 +71,60 @@ public class PerfTestTabTests : IAsyncDisposable
         window.Close();
     }
 
-    /// <summary>
-    /// The tab of a test with settings, saved in a client's perf folder and opened from its node.
-    /// </summary>
-    private async Task<PerfTestTabViewModel> Open(PerfTestSettings settings)
+    [Fact]
+    public async Task A_client_stream_test_whose_messages_do_not_read_ends_its_request_when_started()
     {
-        var method = await StubProtos.echoMethod("EchoAsync");
+        using var tab = await Open(new PerfTestSettings(PerfLoadType.Const, 5, 0, 100, 2, 10, 15), "ClientStream");
+        tab.ClientMethod.Init();
+        var test = (ClientStreamingPerfTestViewModel)tab.ClientMethod.TestType;
+        var request = (ClientStreamingReqViewModel)((PerfReqViewModel)test.PerfInput.TestInputs[1]).ClientRequest;
+        request.IsShowingClientStreamTree = false;
+        ((ListJsonEditorViewModel)request.ClientStreamEditor).Json = "no messages";
+
+        await ((ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit>)test.StartCommand).Execute();
+
+        await EchoTabs.WaitFor(() => !test.CanStop);
+        Assert.False(test.IsBusy);
+    }
+
+    [Fact]
+    public async Task A_folder_made_in_a_client_whose_name_starts_with_another_clients_name_shows_under_its_own_client()
+    {
+        var project = new Project(TempAppData.NewFolder("project"));
+        foreach (var name in new[] { "Echo", "Echo2" })
+            await ClientStructure.addClient(LocalOs.Instance, project, name, "", "", "", [], "", []);
+        var echo2 = ClientStructure.getClientPath(project, "Echo2");
+        var folders = new[] { PerfTestStructure.getPerfPath(echo2), TestSetStructure.getTestSetPath(echo2) };
+        foreach (var folder in folders) Directory.CreateDirectory(folder);
+        using var perf = new PerfTestExplorerViewModel();
+        using var sets = new TestSetExplorerViewModel();
+        perf.Load(project);
+        sets.Load(project);
+        new MonitorChangesFeature(LocalOs.Instance).Run(project);
+
+        foreach (var folder in folders) Directory.CreateDirectory(Path.Combine(folder, "grp"));
+
+        await EchoTabs.WaitFor(() => perf.GetRootNodes().Last().Items.OfType<FolderNode>().Any() &&
+                                     sets.GetRootNodes().Last().Items.OfType<FolderNode>().Any());
+    }
+
+    /// <summary>
+    /// The tab of a test of an EchoService method with settings, saved in a client's perf folder and
+    /// opened from its node.
+    /// </summary>
+    private async Task<PerfTestTabViewModel> Open(PerfTestSettings settings, string methodName = "EchoAsync")
+    {
+        var method = await StubProtos.echoMethod(methodName);
         var clientPath = TempAppData.NewFolder("perf-client");
         var file = Path.Combine(PerfTestStructure.getPerfPath(clientPath), "load" + Ext.perfTestExt);
         Directory.CreateDirectory(Path.GetDirectoryName(file)!);
-        object[] methodParams = [message(requestType(method), """{"text":"hi"}"""), new Metadata(), null,
-            CancellationToken.None];
-        File.WriteAllText(file, PerfTestJson.write(create(method, methodParams, null, settings)));
-        var client = new ClientGroup("Echo", clientPath, [new ClientMethod("EchoAsync")], [], [],
+        var streams = methodName == "ClientStream";
+        object[] methodParams = streams
+            ? [new Metadata(), null, new CancellationTokenSource().Token]
+            : [message(requestType(method), """{"text":"hi"}"""), new Metadata(), null, CancellationToken.None];
+        File.WriteAllText(file, PerfTestJson.write(create(method, methodParams,
+            streams ? requests(method, """{"text":"a"}""") : null, settings)));
+        var client = new ClientGroup("Echo", clientPath, [new ClientMethod(methodName)], [], [],
             FSharpOption<ClientConfig>.Some(new ClientConfig { Url = _server.Url }), []);
 
         var root = new PerfTestRootNode(client, method.DeclaringType);

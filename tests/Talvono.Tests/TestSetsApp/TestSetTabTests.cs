@@ -89,6 +89,26 @@ public class TestSetTabTests : IAsyncDisposable
         Assert.Single(Directory.GetFiles(Path.GetDirectoryName(host.FilePath)!, "*" + Ext.reportExt));
     }
 
+    [Fact]
+    public async Task A_set_whose_first_test_file_is_gone_still_runs_the_tests_after_it()
+    {
+        var echo = await AddClient();
+        var hi = await writeTest(echo, "says hi", "EchoAsync", """{"text":"hi"}""", rule("$.Response.Text", "hi"));
+        var file = Path.Combine(Directory.CreateDirectory(TestSetStructure.getTestSetPath(echo)).FullName,
+            "gap" + Ext.testSetExt);
+        File.WriteAllText(file, TestSetStructure.testSetJson(new TestSetDataParams(new TestSetDetails("gap", "", true),
+            echo, [new TestSetFileParam(Path.Combine(Path.GetDirectoryName(hi)!, "gone" + Ext.funcTestExt), true),
+                new TestSetFileParam(hi, true)])));
+        var root = new TestSetRootNode(ClientStructure.loadClients(LocalOs.Instance, _project).Single(), null);
+        root.Init();
+
+        using var tab = Assert.IsType<TestSetTabViewModel>(TabFactory.From(Assert.Single(root.Items), LocalOs.Instance));
+        await WaitFor(() => tab.Content.IsLoaded);
+        await ((ReactiveCommand<Unit, Unit>)tab.Content.StartCommand).Execute();
+
+        Assert.Equal(1, tab.Content.TestSetSummaryResults.PassCount);
+    }
+
     /// <summary>
     /// Adds the Echo client to the project and compiles it, as the Clients menu does; gives its folder.
     /// </summary>

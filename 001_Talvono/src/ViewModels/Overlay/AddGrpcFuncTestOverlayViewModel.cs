@@ -116,8 +116,8 @@ public class AddGrpcFuncTestOverlayViewModel : ViewModelBase, IOverlayViewModel
             Methods.Add(m.Name);
         }
 
-        // This throws if the newly selected client has no methods.
-        SelectedMethod = Methods.First();
+        // A client with no methods leaves no method selected.
+        SelectedMethod = Methods.FirstOrDefault();
     }
 
     private async Task OnOkay()

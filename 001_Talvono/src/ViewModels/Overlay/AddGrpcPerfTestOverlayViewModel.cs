@@ -119,8 +119,8 @@ public class AddGrpcPerfTestOverlayViewModel : ViewModelBase, IOverlayViewModel
             Methods.Add(m.Name);
         }
 
-        // This throws if the chosen client has no methods.
-        SelectedMethod = Methods.First();
+        // A client with no methods leaves no method selected.
+        SelectedMethod = Methods.FirstOrDefault();
     }
 
     private async Task OnOkay()

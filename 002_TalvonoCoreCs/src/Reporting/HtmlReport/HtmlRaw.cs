@@ -11,8 +11,8 @@ public class HtmlRaw  : IReportRawItem {
     public object Raw { get; set; }
 
     public static HtmlRaw Create(object raw, StringBuilder sb) {
-        // Null is stored as "<null>" and stored unencoded, so a browser treats it as a tag.
-        raw = raw == null ? "<null>" : raw.ToString();
+        // Null is shown as "<null>", encoded since Build appends Raw as it is.
+        raw = raw == null ? "&lt;null&gt;" : raw.ToString();
         return new HtmlRaw { Raw = raw, builder = sb };
     }
 

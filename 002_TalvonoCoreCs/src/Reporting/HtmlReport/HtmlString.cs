@@ -19,11 +19,10 @@ public class HtmlString : IReportStringItem {
     }
 
     public void Build() {
-        // A colour wraps the text in a div, which breaks the line where plain text would stay
-        // inline.
+        // A colour wraps the text in a span, so it stays inline as plain text does.
         if (string.IsNullOrWhiteSpace(Foreground))
             builder.Append(HttpUtility.HtmlEncode(Text));
         else
-            builder.Append($"<div style=\"color: {Foreground}\">{HttpUtility.HtmlEncode(Text)}</div>");
+            builder.Append($"<span style=\"color: {Foreground}\">{HttpUtility.HtmlEncode(Text)}</span>");
     }
 }

@@ -145,10 +145,9 @@ public class PerfTestExplorerViewModel : ExplorerViewModel<PerfTestRootNode>
 
         if (extension == "")
         {
-            // Only the first root whose client path is a prefix of the changed path handles folder
-            // changes.
+            // Only the root whose client folder holds the changed path handles folder changes.
             var rootNode =
-                GetRootNodes().FirstOrDefault(c => obj.FullPath.StartsWith(c.ClientPath));
+                GetRootNodes().FirstOrDefault(c => obj.FullPath.StartsWith(c.ClientPath + Path.DirectorySeparatorChar));
 
             if (rootNode != null)
             {

@@ -63,8 +63,13 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
         if (instance.IsOk)
         {
             var (x, reqType) = instance.ResultValue;
-            // Only ResultValue is read, so a failed response type would go on into the parameters.
             var respType = DynamicTypes.emitResponseClassForMethod(Method, false);
+            if (respType.IsError)
+            {
+                Io.Log.Error(respType.ErrorValue);
+                return null;
+            }
+
             var list = respType.ResultValue;
             var requestList = new List<object>();
 
@@ -92,16 +97,10 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
 
     protected override async Task OnStop()
     {
-        if (_perfEngineCs == null)
-            return;
-
-        // Cancellation is only requested once; the field is then cleared, so the Dispose below
-        // runs only when it was already cancelled.
+        // Cancellation is only requested once, and only of a run that has handed over its source;
+        // the teardown below runs either way.
         if (_perfEngineCs is { IsCancellationRequested: false })
-        {
-            _perfEngineCs.CancelAsync();
-            _perfEngineCs = null;
-        }
+            await _perfEngineCs.CancelAsync();
 
         _perfEngineCs?.Dispose();
         _unaryChart.Stop();

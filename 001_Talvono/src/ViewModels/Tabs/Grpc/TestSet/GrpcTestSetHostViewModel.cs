@@ -222,20 +222,20 @@ public class GrpcTestSetHostViewModel : ViewModelBase
             IsBusy = true;
             foreach (var testSelection in Selections)
             {
-                // Stops at the first invalid or unreadable selection, leaving later selections
-                // without a method; the finally block still marks the set as loaded.
-                if (!testSelection.IsValid) return;
+                // An invalid or unreadable selection keeps no method; the selections after it are
+                // still resolved.
+                if (!testSelection.IsValid) continue;
 
                 if (testSelection.ClientTypeFSharpResult.IsError)
                 {
                     Io.Log.Error(testSelection.ClientTypeFSharpResult.ErrorValue);
-                    return;
+                    continue;
                 }
 
                 if (testSelection.MethodFSharpResult.IsError)
                 {
                     Io.Log.Error(testSelection.MethodFSharpResult.ErrorValue);
-                    return;
+                    continue;
                 }
 
                 var methodName = testSelection.MethodFSharpResult.ResultValue;

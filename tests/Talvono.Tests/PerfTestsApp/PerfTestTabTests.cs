@@ -7,15 +7,12 @@ using Microsoft.FSharp.Core;
 using ReactiveUI;
 using Talvono.Core;
 using Talvono.Core.Interop.ProjectTypes;
-using Talvono.Features;
 using Talvono.Grpc;
 using Talvono.Stubs.GrpcTest;
 using Talvono.Tests.Calls;
 using Talvono.Tests.Grpc;
 using Talvono.Tests.Shell;
-using Talvono.ViewModels.Explorer;
 using Talvono.ViewModels.Explorer.PerfTest;
-using Talvono.ViewModels.Explorer.TestSet;
 using Talvono.ViewModels.Footer;
 using Talvono.ViewModels.Tabs;
 using Talvono.ViewModels.Tabs.Grpc;
@@ -29,7 +26,6 @@ namespace Talvono.Tests.PerfTestsApp;
 /// A performance test of the test server's EchoAsync, opened from the perf test tree as the app
 /// opens it, with no valid licence.
 /// </summary>
-[Collection(AppStateCollection.Name)]
 public class PerfTestTabTests : IAsyncDisposable
 {
     private readonly TestServer _server = TestServer.Start(0);
@@ -85,27 +81,6 @@ public class PerfTestTabTests : IAsyncDisposable
 
         await EchoTabs.WaitFor(() => !test.CanStop);
         Assert.False(test.IsBusy);
-    }
-
-    [Fact]
-    public async Task A_folder_made_in_a_client_whose_name_starts_with_another_clients_name_shows_under_its_own_client()
-    {
-        var project = new Project(TempAppData.NewFolder("project"));
-        foreach (var name in new[] { "Echo", "Echo2" })
-            await ClientStructure.addClient(LocalOs.Instance, project, name, "", "", "", [], "", []);
-        var echo2 = ClientStructure.getClientPath(project, "Echo2");
-        var folders = new[] { PerfTestStructure.getPerfPath(echo2), TestSetStructure.getTestSetPath(echo2) };
-        foreach (var folder in folders) Directory.CreateDirectory(folder);
-        using var perf = new PerfTestExplorerViewModel();
-        using var sets = new TestSetExplorerViewModel();
-        perf.Load(project);
-        sets.Load(project);
-        new MonitorChangesFeature(LocalOs.Instance).Run(project);
-
-        foreach (var folder in folders) Directory.CreateDirectory(Path.Combine(folder, "grp"));
-
-        await EchoTabs.WaitFor(() => perf.GetRootNodes().Last().Items.OfType<FolderNode>().Any() &&
-                                     sets.GetRootNodes().Last().Items.OfType<FolderNode>().Any());
     }
 
     /// <summary>

@@ -35,11 +35,11 @@ public abstract class MultiNodeFolder : NodeBase
 
     private void OnDelete()
     {
-        foreach (var node in Items.Cast<FolderNode>().Select(d => d.FullPath))
+        foreach (var path in Items.Cast<FolderNode>().Select(d => d.FullPath))
         {
             // Every item must be a FolderNode or Cast throws. Each folder is deleted with all its
             // contents.
-            Io.Dir.Delete(node, true);
+            Io.Dir.Delete(path, true);
         }
     }
 
@@ -48,9 +48,7 @@ public abstract class MultiNodeFolder : NodeBase
 
     private async Task OnExport()
     {
-        var f = new SharingFeature();
-        var fileName = "export.zip";
-        var zipFile = await f.GetZipFile(fileName);
+        var zipFile = await new SharingFeature().GetZipFile("export.zip");
         // If no target file is chosen, nothing is exported.
         if (string.IsNullOrEmpty(zipFile))
         {

@@ -18,7 +18,6 @@ public class MultiNodePerfTestFiles : MultiNodeFile
     protected override FSharpResult<string, Exception> CreateZipShare(
         IOs io, string zipFile, string[] files, ClientGroup client)
     {
-        var share = new SharingFeature();
-        return share.ShareFilesPerfTests(Io, zipFile, files, _client);
+        return new SharingFeature().ShareFilesPerfTests(Io, zipFile, files, _client);
     }
 }

@@ -18,8 +18,7 @@ public class MultiNodePerfTestFolders : MultiNodeFolder
     protected override FSharpResult<string, Exception> CreateZipShare(
         IOs io, string zipFile, string[] folders, ClientGroup client)
     {
-        var share = new SharingFeature();
-        return share.ShareFoldersPerfTests(Io, zipFile, folders, _client);
+        return new SharingFeature().ShareFoldersPerfTests(Io, zipFile, folders, _client);
     }
 
     /// <summary>

@@ -52,10 +52,10 @@ public class PerfTestExplorerViewModel : ExplorerViewModel<PerfTestRootNode>
         // The tree is searched on the UI thread, where it is also changed.
         Dispatcher.UIThread.Invoke(() =>
         {
-            var cg = Items.Cast<PerfTestRootNode>().FirstOrDefault(t => t.Client.Path == arg.Client.Path);
-            if (cg == null) return;
+            var root = Items.Cast<PerfTestRootNode>().FirstOrDefault(t => t.Client.Path == arg.Client.Path);
+            if (root == null) return;
 
-            var node = cg.FindChildNode(c => c is PerfTestFileNode t && t.FullPath == arg.FullPath);
+            var node = root.FindChildNode(c => c is PerfTestFileNode t && t.FullPath == arg.FullPath);
             if (node == null) return;
 
             if (TabFactory.From(node, Io) is { } tab) GlobalHub.publish(new OpenTabMessage(tab));
@@ -64,8 +64,7 @@ public class PerfTestExplorerViewModel : ExplorerViewModel<PerfTestRootNode>
 
     protected override PerfTestRootNode CreateRootNode(ClientGroup cg, Type? type = null)
     {
-        var r = new PerfTestRootNode(cg, type);
-        return r;
+        return new PerfTestRootNode(cg, type);
     }
 
     private void OnFileChanged(FileChangeMessage obj)
@@ -95,8 +94,8 @@ public class PerfTestExplorerViewModel : ExplorerViewModel<PerfTestRootNode>
                 case FolderNode folder:
                     folder.RenameCommand.Execute(System.Reactive.Unit.Default);
                     break;
-                case PerfTestRootNode tsr:
-                    tsr.OpenClientConfigCommand.Execute(System.Reactive.Unit.Default);
+                case PerfTestRootNode root:
+                    root.OpenClientConfigCommand.Execute(System.Reactive.Unit.Default);
                     break;
             }
         }

@@ -18,7 +18,6 @@ public class MultiNodeTestSetFiles : MultiNodeFile
     protected override FSharpResult<string, Exception> CreateZipShare(
         IOs io, string zipFile, string[] files, ClientGroup client)
     {
-        var share = new SharingFeature();
-        return share.ShareFilesTestSets(Io, zipFile, files, _client);
+        return new SharingFeature().ShareFilesTestSets(Io, zipFile, files, _client);
     }
 }

@@ -18,8 +18,7 @@ public class MultiNodeTestSetFolders : MultiNodeFolder
     protected override FSharpResult<string, Exception> CreateZipShare(
         IOs io, string zipFile, string[] folders, ClientGroup client)
     {
-        var share = new SharingFeature();
-        return share.ShareFoldersTestSets(Io, zipFile, folders, _client);
+        return new SharingFeature().ShareFoldersTestSets(Io, zipFile, folders, _client);
     }
 
     /// <summary>

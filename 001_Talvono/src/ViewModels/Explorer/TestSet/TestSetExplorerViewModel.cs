@@ -49,12 +49,12 @@ public class TestSetExplorerViewModel : ExplorerViewModel<TestSetRootNode>
     /// </summary>
     private void OnShowTestSet(ShowTestSetMessage arg)
     {
-        var cg = Items.Cast<TestSetRootNode>().FirstOrDefault(t => t.Client.Path == arg.Client.Path);
-        if (cg == null) return;
+        var root = Items.Cast<TestSetRootNode>().FirstOrDefault(t => t.Client.Path == arg.Client.Path);
+        if (root == null) return;
 
         // A set just written may not be in the tree yet.
         OnFileChangedInternal(new FileChangeMessage(arg.FullPath, arg.FullPath, WatcherChangeTypes.Created));
-        var node = cg.FindChildNode(c => c is TestSetFileNode t && t.FullPath == arg.FullPath);
+        var node = root.FindChildNode(c => c is TestSetFileNode t && t.FullPath == arg.FullPath);
         if (node == null) return;
 
         if (TabFactory.From(node, Io) is { } tab) GlobalHub.publish(new OpenTabMessage(tab));
@@ -62,8 +62,7 @@ public class TestSetExplorerViewModel : ExplorerViewModel<TestSetRootNode>
 
     protected override TestSetRootNode CreateRootNode(ClientGroup cg, Type? type = null)
     {
-        var r = new TestSetRootNode(cg, type);
-        return r;
+        return new TestSetRootNode(cg, type);
     }
 
     private void OnFileChanged(FileChangeMessage obj)

@@ -39,9 +39,7 @@ public class TestSetRootNode : RootNode
         });
 
         // The node is added and expanded before the directory exists on disk.
-        var itemGroup = new TestSetFolderNode(newFolderPath);
-
-        AddItem(itemGroup);
+        AddItem(new TestSetFolderNode(newFolderPath));
 
         IsExpanded = true;
 

@@ -61,8 +61,8 @@ public sealed class UnaryFuncTestViewModel : BaseFuncTestViewModel<UnaryReqViewM
     /// </summary>
     protected override void OnPromote()
     {
-        var (ok, expResp) = _clientRespViewModel.ResponseEditor.GetResponse();
-        if (ok) _expectedClientRespViewModel.Show(expResp);
+        var (ok, response) = _clientRespViewModel.ResponseEditor.GetResponse();
+        if (ok) _expectedClientRespViewModel.Show(response);
     }
 
     protected override async Task OnStart()
@@ -76,7 +76,6 @@ public sealed class UnaryFuncTestViewModel : BaseFuncTestViewModel<UnaryReqViewM
             // the previous run's response on display.
             _clientRespViewModel.Init();
 
-            var _ = _clientReqViewModel.MethodInfo;
             var (parsed, methodParams) = _clientReqViewModel.GetMethodParameters();
 
             if (parsed)
@@ -87,10 +86,8 @@ public sealed class UnaryFuncTestViewModel : BaseFuncTestViewModel<UnaryReqViewM
                 var testData = GetTestParams();
                 if (testData is null) return;
 
-                var feature = new CallFuncTestUnaryFeature(testData, methodParams, cfg, Io);
-                var (result, ctx) = await feature.Run();
-                var msg = "Elapsed " + Core.Utils.printTimeSpan(ctx.Elapsed.Value);
-                Io.Log.Info(msg);
+                var (result, ctx) = await new CallFuncTestUnaryFeature(testData, methodParams, cfg, Io).Run();
+                Io.Log.Info("Elapsed " + Core.Utils.printTimeSpan(ctx.Elapsed.Value));
                 // The response is shown whether the call succeeded or failed; only the response
                 // value is used.
                 var (_, response, _) = result.Response.OkayOrFailed();
@@ -154,8 +151,7 @@ public sealed class UnaryFuncTestViewModel : BaseFuncTestViewModel<UnaryReqViewM
         {
             // An empty string is returned when parameters can't be built, so callers get no JSON
             // rather than an exception.
-            var feature = new ExportFuncTestFeature(Io, "", testInfo, Client.Path);
-            return feature.ExportToJson();
+            return new ExportFuncTestFeature(Io, "", testInfo, Client.Path).ExportToJson();
         }
 
         return "";
@@ -167,8 +163,7 @@ public sealed class UnaryFuncTestViewModel : BaseFuncTestViewModel<UnaryReqViewM
     /// </summary>
     public override void Init()
     {
-        var feature = new ImportFuncTestFeature(Io, TestFile, Method);
-        var result = feature.Import();
+        var result = new ImportFuncTestFeature(Io, TestFile, Method).Import();
 
         if (result.MethodParams.Any())
             _clientReqViewModel.Init(result.MethodParams);

@@ -15,8 +15,7 @@ public class AvailabilityVsTimeChartViewModel() : BaseTimeChartViewModel("Availa
             // For example 200 OK and 10 errors gives 200 / (200 + 10) * 100 = 95.24.
             var avail = mc.OKCount.Value / (mc.OKCount.Value + mc.ErrorCount.Value) * 100;
             avail = Math.Round(avail, 2, MidpointRounding.AwayFromZero);
-            var metric = new Metric("Availability", avail, "%");
-            ShowMetric(metric, mc.Elapsed);
+            ShowMetric(new Metric("Availability", avail, "%"), mc.Elapsed);
         }
     }
 }

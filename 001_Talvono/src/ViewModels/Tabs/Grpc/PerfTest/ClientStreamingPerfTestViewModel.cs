@@ -58,11 +58,10 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
             return null;
         }
 
-        var er = new ExportRequestFeature(method, methodParams, requests);
-        var instance = er.GetExportInstance();
+        var instance = new ExportRequestFeature(method, methodParams, requests).GetExportInstance();
         if (instance.IsOk)
         {
-            var (x, reqType) = instance.ResultValue;
+            var (exportInstance, reqType) = instance.ResultValue;
             var respType = DynamicTypes.emitResponseClassForMethod(Method, false);
             if (respType.IsError)
             {
@@ -70,7 +69,6 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
                 return null;
             }
 
-            var list = respType.ResultValue;
             var requestList = new List<object>();
 
             // Copied into a plain list because the editor returns an untyped collection.
@@ -82,10 +80,10 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
                 details,
                 method,
                 reqType,
-                list,
+                respType.ResultValue,
                 perfSettings,
                 status,
-                x,
+                exportInstance,
                 requestList
             );
         }
@@ -115,7 +113,6 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
         try
         {
             IsBusy = true;
-            var mi = _clientReqViewModel.MethodInfo;
             var (isValid, inputParams) = _clientReqViewModel.GetMethodParameters();
             if (isValid)
             {
@@ -169,8 +166,7 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
         var testData = GetTestParams();
         if (testData != null)
         {
-            var ef = new ExportPerfTestFeature(Io, "", testData, Client.Path);
-            return ef.ExportToJson();
+            return new ExportPerfTestFeature(Io, "", testData, Client.Path).ExportToJson();
         }
 
         // An empty string means the current input could not be exported.
@@ -182,8 +178,7 @@ public sealed class ClientStreamingPerfTestViewModel : BasePerfTestViewModel<Cli
         base.Init();
         // A new instance of the editor's list type is handed to the importer so it can fill it.
         var req = Activator.CreateInstance(_clientReqViewModel.ClientStreamEditor.ListType);
-        var p = new ImportPerfTestFeature(Io, TestFile, Method, req);
-        ImportPerfTestFeature.PerfTestImportResult r = p.Import();
+        ImportPerfTestFeature.PerfTestImportResult r = new ImportPerfTestFeature(Io, TestFile, Method, req).Import();
 
         // With no imported method parameters, the editor starts from defaults and any imported
         // stream is ignored.

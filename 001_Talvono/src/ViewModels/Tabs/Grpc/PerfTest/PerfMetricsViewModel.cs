@@ -31,7 +31,7 @@ public class PerfMetricsViewModel : ViewModelBase
 
     void OnPerfResultsReceived(AllMetrics mc)
     {
-        void Action(Metric m)
+        void UpdateTile(Metric m)
         {
             // Metrics whose name matches no tile title are ignored.
             var metricViewModel = Metrics.FirstOrDefault(t => t.Title == m.Name);
@@ -40,13 +40,13 @@ public class PerfMetricsViewModel : ViewModelBase
             metricViewModel.Value = m.Value;
         }
 
-        Action(mc.Average);
-        Action(mc.P95);
-        Action(mc.Rate);
-        Action(mc.Median);
-        Action(mc.VirtualUsers);
-        Action(mc.ErrorCount);
-        Action(mc.OKCount);
+        UpdateTile(mc.Average);
+        UpdateTile(mc.P95);
+        UpdateTile(mc.Rate);
+        UpdateTile(mc.Median);
+        UpdateTile(mc.VirtualUsers);
+        UpdateTile(mc.ErrorCount);
+        UpdateTile(mc.OKCount);
 
         // MIN and MAX keep the extremes over the whole run rather than the latest value. First
         // throws if no tile matches the metric name.

@@ -19,18 +19,15 @@ public class PerfTestHostViewModel : ViewModelBase
 
         if (methodType == MethodType.Unary)
         {
-            var test = new UnaryPerfTestViewModel(mi, testFile, cg);
-            TestType = test;
+            TestType = new UnaryPerfTestViewModel(mi, testFile, cg);
         }
         else if (methodType == MethodType.ServerStreaming)
         {
-            var test = new ServerStreamingPerfTestViewModel(mi, testFile, cg);
-            TestType = test;
+            TestType = new ServerStreamingPerfTestViewModel(mi, testFile, cg);
         }
         else if (methodType == MethodType.ClientStreaming)
         {
-            var test = new ClientStreamingPerfTestViewModel(mi, testFile, cg);
-            TestType = test;
+            TestType = new ClientStreamingPerfTestViewModel(mi, testFile, cg);
         }
         else
         {

@@ -140,8 +140,8 @@ public abstract class RequestPerfTestViewModel<TReq> : BasePerfTestViewModel<TRe
             return null;
         }
 
-        var (x, reqType) = instance.ResultValue;
+        var (exportInstance, reqType) = instance.ResultValue;
         return new PerfTestDataParams(Details.GetPerfTestDetails(), Method, reqType, respType.ResultValue,
-            PerfInput.GetPerfSettings(), TestStatus, x, []);
+            PerfInput.GetPerfSettings(), TestStatus, exportInstance, []);
     }
 }

@@ -104,10 +104,8 @@ public class FuncTestSelection : ViewModelBase
     private void Read()
     {
         var content = Io.File.ReadAllText(_file);
-        var ct = Core.Instance.jsonSelectObject<string>("$.TestInput.ClientType", content);
-        ClientTypeFSharpResult = ct;
-        var mt = Core.Instance.jsonSelectObject<string>("$.TestInput.Method", content);
-        MethodFSharpResult = mt;
+        ClientTypeFSharpResult = Core.Instance.jsonSelectObject<string>("$.TestInput.ClientType", content);
+        MethodFSharpResult = Core.Instance.jsonSelectObject<string>("$.TestInput.Method", content);
 
         var name = Core.Instance.jsonSelectObject<string>("$.Details.Name", content);
         Name = name.ResultValue;
@@ -187,8 +185,7 @@ public class FuncTestSelection : ViewModelBase
         try
         {
             var reader = new Talvono.Grpc.FuncTestJsonReader(Io.File.ReadAllText(_file), MethodInfo);
-            var res = reader.Read();
-            return res;
+            return reader.Read();
         }
         catch (Exception e)
         {

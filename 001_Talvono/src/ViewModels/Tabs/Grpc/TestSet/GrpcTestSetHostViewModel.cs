@@ -151,7 +151,7 @@ public class GrpcTestSetHostViewModel : ViewModelBase
 
         // Only active tests whose file exists and is non-empty run, and those whose JSON could not
         // be read are dropped here too.
-        var funcTestDataParams = Selections.Where(t => t is { IsActive: true, IsValid: true })
+        var tests = Selections.Where(t => t is { IsActive: true, IsValid: true })
             .Select(t => new { Selection = t, Params = t.ToFuncTestDataParams() })
             .Where(t => t.Params.Item1 != null)
             .Select(t =>
@@ -174,14 +174,14 @@ public class GrpcTestSetHostViewModel : ViewModelBase
             .ToArray();
 
         // With nothing to run the previous results stay cleared and the summary is not rebuilt.
-        if (funcTestDataParams.Length == 0)
+        if (tests.Length == 0)
         {
             Io.Log.Warn("The collection does not contain valid functional tests");
             return;
         }
 
         var clientConfig = _client.Config.Value;
-        var runner = new CallTestSetFeature(Io, funcTestDataParams, _runSequentially, clientConfig, _runSource.Token)
+        var runner = new CallTestSetFeature(Io, tests, _runSequentially, clientConfig, _runSource.Token)
             { TestSetFile = FilePath, TestSet = new TestSetDetails(Name, Description, RunSequentially) };
         var results = await runner.Run();
 
@@ -277,8 +277,7 @@ public class GrpcTestSetHostViewModel : ViewModelBase
         var testSetFileParam = Selections.Select(f => new TestSetFileParam(f.File, f.IsActive)).ToArray();
         var testSetDataParams = new TestSetDataParams(testSetDetails, _client.Path, testSetFileParam);
         var outputDir = Path.GetDirectoryName(FilePath);
-        var exportFeature = new ExportTestSetFeature(Io, outputDir, testSetDataParams);
-        return exportFeature.ExportToJson();
+        return new ExportTestSetFeature(Io, outputDir, testSetDataParams).ExportToJson();
     }
 
     /// <summary>
@@ -350,15 +349,15 @@ public class GrpcTestSetHostViewModel : ViewModelBase
 
         private async Task<IEnumerable<object>> PopulateFuncTestList(string text, CancellationToken token)
         {
-            var foo = new List<string>();
+            var names = new List<string>();
             foreach (var tg in getFuncTests(Io, _clientPath))
             {
                 var name = await Task.Run(() => Io.File.ReadAllText(tg.TestFile).Then(json =>
                     Core.Instance.jsonSelectObject<string>("$.Details.Name", json)), token);
-                if (name.IsOk) foo.Add(name.ResultValue);
+                if (name.IsOk) names.Add(name.ResultValue);
             }
 
-            return foo;
+            return names;
         }
 
         public FuncTestFile? GetSelectedTest()

@@ -71,7 +71,7 @@ public static class FuncTestReportAdapter
     public static FuncTestCallResult CallResult(CallTestSetFeature.FuncTestResult result)
     {
         var streaming = result.ResponseStream is not null;
-        var actual = streaming ? (object?)result.ResponseStream : result.Response;
+        var actual = streaming ? result.ResponseStream : result.Response;
         var outcome = Outcome(result.Call, streaming ? "ResponseStream" : "Response", actual);
         var byTarget = result.ValidationResult.ToLookup(r => r.Rule.MatchConditionTarget == MatchConditionTarget.ResponseStream);
         return new FuncTestCallResult

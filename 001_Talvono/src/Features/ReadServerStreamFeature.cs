@@ -7,9 +7,7 @@ public class ReadServerStreamFeature
 {
     public async Task<ServerStreamingCallResponse> CompleteRead(ServerStreamingCallResponse resp)
     {
-        resp = await ServerStreamingResponse.getResponseHeader(resp);
-        return resp;
-        
+        return await ServerStreamingResponse.getResponseHeader(resp);
     }
 
     public async IAsyncEnumerable<object?> ReadResponseStream(ServerStreamingCallResponse resp,

@@ -9,8 +9,7 @@ public class WriteClientStreamFeature
         // The request stream is completed before headers are read; each call returns the response
         // the next must use.
         response  = await ClientStreamingResponse.completeWrite(response); 
-        response = await ClientStreamingResponse.getResponseHeader(response); 
-        return response;
+        return await ClientStreamingResponse.getResponseHeader(response);
     }
 
     public async  Task Write(ClientStreamingCallResponse response, object instance)

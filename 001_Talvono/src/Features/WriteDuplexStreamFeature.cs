@@ -9,8 +9,7 @@ public class WriteDuplexStreamFeature
         // The request stream is completed before headers are read; each call returns the response
         // the next must use.
         response  = await DuplexStreamingResponse.completeWrite(response); 
-        response = await DuplexStreamingResponse.getResponseHeader(response); 
-        return response;
+        return await DuplexStreamingResponse.getResponseHeader(response);
     }
 
     public async  Task Write(DuplexStreamingCallResponse response, object instance)

@@ -14,13 +14,13 @@ public class DuplexStreamingTestCaseReport : BaseTestCaseReport
 	private DuplexReportTemplate? duplexTemplate;
 
 	/// <summary>
-	/// The run's result is cast through object, so a non-null result of any other type throws
+	/// The run's result is cast to FuncTestCallResult, so a non-null result of any other type throws
 	/// InvalidCastException here.
 	/// </summary>
 	public DuplexStreamingTestCaseReport(ITestCaseRun.RunInfo runInfo,
 		IFunctionalTestParameter testParameters,
 		ReadOnlyDictionary<string, string> config, IHtmlReportVisualizer? reporter = null) : base(runInfo.Status, new(),
-		(FuncTestCallResult)(object)runInfo.TestResult, runInfo.Error, testParameters, reporter)
+		(FuncTestCallResult)runInfo.TestResult, runInfo.Error, testParameters, reporter)
 	{
 		this.config = config;
 	}

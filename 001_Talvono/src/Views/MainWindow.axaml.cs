@@ -20,23 +20,23 @@ public partial class MainWindow : Window
 
                 // Star weights for the first opening of the bottom panel; until then the markup's
                 // 3* and * apply.
-                double lowerTabRowHeight = 2;
-                double upperTabRowHeight = 1;
+                double tabRowHeight = 2;
+                double miscViewRowHeight = 1;
                 vm.SubscribeTo(
                     v => ((MainWindowViewModel)v).MainMenu.CanShowMiscView,
                     (ViewModelBase v) =>
                     {
                         if (vm.MainMenu.CanShowMiscView)
                         {
-                            MainBodyGrid.RowDefinitions.First().Height = new GridLength(lowerTabRowHeight, GridUnitType.Star);
-                            MainBodyGrid.RowDefinitions.Last().Height = new GridLength(upperTabRowHeight, GridUnitType.Star);
+                            MainBodyGrid.RowDefinitions.First().Height = new GridLength(tabRowHeight, GridUnitType.Star);
+                            MainBodyGrid.RowDefinitions.Last().Height = new GridLength(miscViewRowHeight, GridUnitType.Star);
                         }
                         else
                         {
                             // Save the current row weights before collapsing, so reopening
                             // restores the split the user dragged instead of the defaults.
-                            lowerTabRowHeight = MainBodyGrid.RowDefinitions.First().Height.Value;
-                            upperTabRowHeight = MainBodyGrid.RowDefinitions.Last().Height.Value;
+                            tabRowHeight = MainBodyGrid.RowDefinitions.First().Height.Value;
+                            miscViewRowHeight = MainBodyGrid.RowDefinitions.Last().Height.Value;
 
                             // Auto lets the hidden bottom row shrink to nothing, leaving the star
                             // row all the height.

@@ -66,17 +66,17 @@ public class LoadSessionFeature
 
     private void LoadOne(string json, string reqFile)
     {
-        var loader = new IFileLoader[]
+        var loaders = new IFileLoader[]
         {
             new RequestFileLoader(_io, reqFile, json, _nodes.ToArray()),
             new FuncTestFileLoader(reqFile),
         };
           
         // Every loader whose CanLoad is true runs, in array order.
-        foreach (var loaderOne in loader)
+        foreach (var loader in loaders)
         {
-            if (loaderOne.CanLoad)
-                loaderOne.Load();
+            if (loader.CanLoad)
+                loader.Load();
         }
     }
 
@@ -96,7 +96,7 @@ public class LoadSessionFeature
         var pos = 0;
         // Runs one action per 50 ms UI-thread tick so tabs open gradually; returning false stops
         // the timer.
-        DispatcherTimer.Run(new Func<bool>(() =>
+        DispatcherTimer.Run(() =>
         {
             if (pos < actions.Length)
             {
@@ -110,7 +110,7 @@ public class LoadSessionFeature
                 _onLoaded(true);
                 return false;
             }
-        }), TimeSpan.FromMilliseconds(50));
+        }, TimeSpan.FromMilliseconds(50));
     }
 
     private void RunActions(Action[] actions)

@@ -38,8 +38,8 @@ namespace Talvono.Views.Tabs
 
                     // The close button sits in the item template, so its DataContext is the tab
                     // item rather than TabHostViewModel; the cast throws if it is something else.
-                    var tabHost = (ITabViewModel)btn.DataContext!;
-                    tabHost.CloseCommand.Execute(System.Reactive.Unit.Default);
+                    var tab = (ITabViewModel)btn.DataContext!;
+                    tab.CloseCommand.Execute(System.Reactive.Unit.Default);
                 }
             }
         }

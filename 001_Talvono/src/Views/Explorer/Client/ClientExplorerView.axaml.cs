@@ -25,11 +25,11 @@ public partial class ClientExplorerView : UserControl
         var row = (e.Source as Control)?.FindAncestorOfType<TreeDataGridRow>();
         if(row is null) return;
         
-        var DataContext = (IExplorerItem)row.DataContext!;
-        if(!DataContext.CanOpen) return;
+        var item = (IExplorerItem)row.DataContext!;
+        if(!item.CanOpen) return;
 
-        var viewModel = base.DataContext as ClientExplorerViewModel;
-        var newTabViewModel = TabFactory.From(DataContext, viewModel!.Io);
+        var viewModel = DataContext as ClientExplorerViewModel;
+        var newTabViewModel = TabFactory.From(item, viewModel!.Io);
         if (newTabViewModel == null) return;
 
         GlobalHub.publish(new OpenTabMessage(newTabViewModel!));

@@ -23,14 +23,14 @@ public partial class FuncTestExplorerView : UserControl
     {
         // The tap source is usually a control inside a cell, so walk up to its row; taps on empty
         // space find no row and do nothing.
-        var tgr = (e.Source as Control)?.FindAncestorOfType<TreeDataGridRow>();
-        if (tgr is not null)
+        var row = (e.Source as Control)?.FindAncestorOfType<TreeDataGridRow>();
+        if (row is not null)
         {
-            var tn = (IExplorerItem) tgr.DataContext!;
-            if (tn.CanOpen)
+            var item = (IExplorerItem) row.DataContext!;
+            if (item.CanOpen)
             {
                 var vm = DataContext as FuncTestExplorerViewModel;
-                var tab = TabFactory.From(tn, vm!.Io);
+                var tab = TabFactory.From(item, vm!.Io);
 
                 if(tab is not null) GlobalHub.publish(new OpenTabMessage(tab));
 
@@ -38,9 +38,9 @@ public partial class FuncTestExplorerView : UserControl
                 return;
             }
 
-            if (tn.Items.Count > 0)
+            if (item.Items.Count > 0)
             {
-                tn.IsExpanded = !tn.IsExpanded;
+                item.IsExpanded = !item.IsExpanded;
             }
         }
     }

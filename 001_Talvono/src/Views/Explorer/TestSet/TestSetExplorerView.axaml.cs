@@ -24,22 +24,22 @@ public partial class TestSetExplorerView : UserControl
     {
         // Source is the innermost control hit, so walk up to its row; a double-tap on empty space
         // finds no row and is ignored.
-        var item = (e.Source as Control)?.FindAncestorOfType<TreeDataGridRow>();
+        var row = (e.Source as Control)?.FindAncestorOfType<TreeDataGridRow>();
 
-        if (item is not null)
+        if (row is not null)
         {
-            var vm = (IExplorerItem)item.DataContext!;
+            var item = (IExplorerItem)row.DataContext!;
 
-            if (vm.CanOpen)
+            if (item.CanOpen)
             {
                 var viewModel = DataContext as TestSetExplorerViewModel;
-                var tabVm = TabFactory.From(vm, viewModel!.Io, "");
+                var tabVm = TabFactory.From(item, viewModel!.Io, "");
                 if (tabVm is not null) GlobalHub.publish(new OpenTabMessage(tabVm));
             }
             else
             {
                 // Toggle only when children exist; a leaf that cannot open does nothing.
-                if (vm.Items.Count > 0) vm.IsExpanded = !vm.IsExpanded;
+                if (item.Items.Count > 0) item.IsExpanded = !item.IsExpanded;
             }
         }
     }

@@ -37,8 +37,8 @@ public partial class TestSetFileNodeView : UserControl
         textBox.SelectionStart = 0;
         // Select up to the first dot: "cases.json" selects "cases" (0 to 5). With no dot, or a dot
         // at index 0, the whole title is selected.
-        int mid = fileNode!.TempTitle.IndexOf('.');
-        textBox.SelectionEnd = mid > 0 ? mid : fileNode.TempTitle.Length;
+        int dotIndex = fileNode!.TempTitle.IndexOf('.');
+        textBox.SelectionEnd = dotIndex > 0 ? dotIndex : fileNode.TempTitle.Length;
     }
 
     private void OnEditorKeyDown(object? sender, KeyEventArgs e)

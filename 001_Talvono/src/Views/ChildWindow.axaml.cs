@@ -31,7 +31,7 @@ public partial class ChildWindow : Window
 
     private void OnWindowClosed(object? sender, EventArgs e)
     {
-        var c = (sender as ChildWindow)?.DataContext as ChildWindowViewModel;
-        GlobalHub.publish(new ChildWindowClosedMessage(c!.Content));
+        var vm = (sender as ChildWindow)?.DataContext as ChildWindowViewModel;
+        GlobalHub.publish(new ChildWindowClosedMessage(vm!.Content));
     }
 }

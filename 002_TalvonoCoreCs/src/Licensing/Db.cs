@@ -52,9 +52,9 @@ public sealed class Db : IDatabase
 
     
 
-    public DbFile CreateDbFile(string package, string host)
+    public DbFile CreateDbFile(string package, string hostAndPort)
     {
-        return new DbFile(db!, package, host);
+        return new DbFile(db!, package, hostAndPort);
     }
 
     public bool Delete<T>(long id)
@@ -177,8 +177,7 @@ public sealed class Db : IDatabase
         col.EnsureIndex(c => c.Name);
         col.EnsureIndex(c => c.Description);
         var descitems = col.Find(LiteDB.Query.All(-1), 0, 100).ToList();
-        var item = default(T);
-        item = Best<T, T>(includeDeleted, descitems);
+        var item = Best<T, T>(includeDeleted, descitems);
         if (item == null)
         {
             const int count = 100;
@@ -207,8 +206,7 @@ public sealed class Db : IDatabase
             }
             else
             {
-                var result = col.Update(dto);
-                if (!result)
+                if (!col.Update(dto))
                     throw new Exception($"Unable to update {typeof(T).Name}. ID {dto.Id} not found in the database");
                 db.Commit();
             }

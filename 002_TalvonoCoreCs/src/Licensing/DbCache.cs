@@ -31,8 +31,7 @@ public class DbCache
 
     public bool TryFind<T>(Expression<Func<T, bool>> filter, ref IEnumerable<T>? items)
     {
-        var fc = filter.Compile();
-        return TryFind(fc, ref items);
+        return TryFind(filter.Compile(), ref items);
     }
 
     public bool TryFind<T>(Func<T, bool> filter, ref IEnumerable<T>? items)

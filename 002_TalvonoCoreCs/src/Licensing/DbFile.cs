@@ -22,7 +22,7 @@ public sealed class DbFile
 
     public void Download(string fileId, Stream stream)
     {
-        var result = this.db!.FileStorage.Download(fileId, stream);
+        this.db!.FileStorage.Download(fileId, stream);
     }
 
     public bool Exists(string fileId)
@@ -34,29 +34,26 @@ public sealed class DbFile
         Predicate<string>? filter = null)
     {
         var fileId = GetFileId("", svclientId, svcClientMethodId);
-        var found = this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
+        return this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
             .Where(f => filter == null || filter.Invoke(f.Filename))
             .ToList();
-        return found;
     }
 
     public List<LiteFileInfo<string>> Find(long svclientId,
         Predicate<string>? filter = null)
     {
         var fileId = GetFileId("", svclientId);
-        var found = this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
+        return this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
             .Where(f => filter == null || filter.Invoke(f.Filename))
             .ToList();
-        return found;
     }
 
     public List<LiteFileInfo<string>> Find(Predicate<string>? filter = null)
     {
         var fileId = GetFileId("");
-        var found = this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
+        return this.db!.FileStorage.Find(Query.StartsWith("_id", fileId))
             .Where(f => filter == null || filter.Invoke(f.Filename))
             .ToList();
-        return found;
     }
 
     public (bool, MemoryStream) FindById(string id)
@@ -85,15 +82,13 @@ public sealed class DbFile
     public LiteFileInfo<string> Upload(long svclientId, long svcClientMethodId, string filename, Stream stream)
     {
         var fileId = GetFileId(filename, svclientId, svcClientMethodId);
-        var result = this.db!.FileStorage.Upload(fileId, filename, stream);
-        return result;
+        return this.db!.FileStorage.Upload(fileId, filename, stream);
     }
 
     public LiteFileInfo<string> Upload(long svclientId, string filename, Stream stream)
     {
         var fileId = GetFileId(filename, svclientId);
-        var result = this.db!.FileStorage.Upload(fileId, filename, stream);
-        return result;
+        return this.db!.FileStorage.Upload(fileId, filename, stream);
     }
 
     public LiteFileInfo<string> Upload(string filename, Stream stream)

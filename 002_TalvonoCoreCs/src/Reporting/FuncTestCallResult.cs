@@ -33,25 +33,25 @@ public class FuncTestCallResult {
     private string CalculateResult() {
         if (CompareActualVersusExpected) {
             if (ResponseDiff == null)
-                return "Unknown";
+                return ReportStatus.Unknown;
 
             if (ResponseDiff.HasDifferences)
-                return "Failed";
+                return ReportStatus.Failed;
 
             // A null stream diff counts as no difference here, unlike a null response diff.
             if (ResponseStreamDiff?.HasDifferences == true)
-                return "Failed";
+                return ReportStatus.Failed;
         }
 
         if (Error != null)
-            return "Failed";
+            return ReportStatus.Failed;
 
         if (ValidationRuleResultsForResponse?.Any(c => c.Item1 == RuleExecutionStatus.Fail) == true)
-            return "Failed";
+            return ReportStatus.Failed;
 
         if (ValidationRuleResultsForResponseStream?.Any(c => c.Item1 == RuleExecutionStatus.Fail) == true)
-            return "Failed";
+            return ReportStatus.Failed;
 
-        return "Pass";
+        return ReportStatus.Pass;
     }
 }

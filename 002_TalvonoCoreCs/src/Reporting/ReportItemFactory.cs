@@ -35,9 +35,9 @@ public class ReportItemFactory(bool useHtml) {
     /// <summary>
     /// The default colour matches HtmlParagraph.Create, so callers get the same colour either way.
     /// </summary>
-    public IReportParagraph CreateParagraph(StringBuilder sb, string foregound= "#132235") {
+    public IReportParagraph CreateParagraph(StringBuilder sb, string foreground= "#132235") {
         if (UseHtml)
-            return HtmlParagraph.Create(sb, foregound);
+            return HtmlParagraph.Create(sb, foreground);
 
         throw new NotImplementedException();
     }
@@ -52,9 +52,9 @@ public class ReportItemFactory(bool useHtml) {
     /// <summary>
     /// An empty or whitespace colour makes HtmlString emit bare encoded text with no wrapping div.
     /// </summary>
-    public IReportStringItem CreateString(string text, StringBuilder sb, string foregound = "") {
+    public IReportStringItem CreateString(string text, StringBuilder sb, string foreground = "") {
         if (UseHtml)
-            return HtmlString.Create(text, sb, foregound);
+            return HtmlString.Create(text, sb, foreground);
 
         throw new NotImplementedException();
     }

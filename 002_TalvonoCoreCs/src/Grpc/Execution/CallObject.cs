@@ -73,7 +73,7 @@ internal static class CallObject
             headers = new Metadata();
         }
 
-        return (T)(r with { Headers = headers });
+        return r with { Headers = headers };
     }
 
     /// <summary>
@@ -101,11 +101,11 @@ internal static class CallObject
             trailers = new Metadata();
         }
 
-        return (T)(r with { Status = status, Trailers = trailers, Elapsed = Stopwatch.GetElapsedTime(r.Started) });
+        return r with { Status = status, Trailers = trailers, Elapsed = Stopwatch.GetElapsedTime(r.Started) };
     }
 
     internal static T withError<T>(T r, RpcException e) where T : CallResponse =>
-        (T)(r with { Error = e, Status = e.Status, Trailers = e.Trailers, Elapsed = Stopwatch.GetElapsedTime(r.Started) });
+        r with { Error = e, Status = e.Status, Trailers = e.Trailers, Elapsed = Stopwatch.GetElapsedTime(r.Started) };
 
     private static object? Get(object call, string property) => call.GetType().GetProperty(property)!.GetValue(call);
 

@@ -31,7 +31,7 @@ internal static class FuncTestChecks
             .Select(r => validate(r, r.MatchConditionTarget == MatchConditionTarget.ResponseStream ? onStream : onResponse))
             .ToArray();
         var diff = test.Validations.CanCompareResponses
-            ? FSharpOption<Diff>.Some(compare(test.ExpectedResponse, (object?)responses ?? response))
+            ? FSharpOption<Diff>.Some(compare(test.ExpectedResponse, responses ?? response))
             : null;
 
         var ran = results.Where(r => r.Status != FuncTestValidationStatus.Ignored).ToArray();

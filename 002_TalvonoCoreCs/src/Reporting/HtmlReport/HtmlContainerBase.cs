@@ -14,9 +14,9 @@ public abstract class HtmlContainerBase: IReportItemContainer
     /// <summary>
     /// Each argument removes at most one occurrence; arguments not in the list are ignored.
     /// </summary>
-    public void Remove(params IReportItem[] items2)
+    public void Remove(params IReportItem[] toRemove)
     {
-        foreach (var i in items2)
+        foreach (var i in toRemove)
         {
             if(items.FirstOrDefault(f=>f==i) is not null)items.Remove(i);
         }

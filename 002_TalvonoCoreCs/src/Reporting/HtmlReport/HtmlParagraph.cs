@@ -9,8 +9,8 @@ namespace Talvono.Core.Cs.Reporting.HtmlReport;
 public class HtmlParagraph : HtmlContainerBase, IReportParagraph {
     public string Foreground { get; private set; }
 
-    public static IReportParagraph Create(StringBuilder sb, string foregound = "#132235") {
-        return new HtmlParagraph { builder = sb, Foreground = foregound };
+    public static IReportParagraph Create(StringBuilder sb, string foreground = "#132235") {
+        return new HtmlParagraph { builder = sb, Foreground = foreground };
     }
 
     public override void Build() {

@@ -13,9 +13,9 @@ public class HtmlString : IReportStringItem {
 
     public string Text { get; private set; }
 
-    public static HtmlString Create(string text, StringBuilder sb, string foregound = "") {
+    public static HtmlString Create(string text, StringBuilder sb, string foreground = "") {
         text = text ?? "";
-        return new HtmlString { Text = text, builder = sb, Foreground = foregound };
+        return new HtmlString { Text = text, builder = sb, Foreground = foreground };
     }
 
     public void Build() {

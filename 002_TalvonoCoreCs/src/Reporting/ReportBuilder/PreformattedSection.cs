@@ -14,8 +14,6 @@ public class PreformattedSection : IReportSection {
     public string Header { get; set; } = "";
 
     public void Build(ITestCaseReportBuilder builder) {
-        // The return value is discarded; the call has no effect on output here.
-        builder.GetBuilder();
         builder.AddSubHeader(Header);
         builder.AddPreformattedText(Message);
     }

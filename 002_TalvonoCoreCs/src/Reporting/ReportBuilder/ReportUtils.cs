@@ -27,19 +27,18 @@ public static class ReportUtils {
         if (validationResults?.Any() == true) {
             // Zip pairs results with rules by position and stops at the shorter list, so the two
             // lists must be in the same order.
-            var rr = validationResults.Zip(validationRules);
-            foreach (var ((item1, item2), reportValidationRule) in rr)
-                if (item1 == RuleExecutionStatus.Ignored)
+            foreach (var ((status, target), rule) in validationResults.Zip(validationRules))
+                if (status == RuleExecutionStatus.Ignored)
                     responseRulesSection.RuleResults.Add(new RuleSection.RuleResult {
                         IsIgnored = true,
-                        Target = item2,
-                        Rule = reportValidationRule
+                        Target = target,
+                        Rule = rule
                     });
                 else
                     responseRulesSection.RuleResults.Add(new RuleSection.RuleResult {
-                        IsPass = item1 == RuleExecutionStatus.Pass,
-                        Target = item2,
-                        Rule = reportValidationRule
+                        IsPass = status == RuleExecutionStatus.Pass,
+                        Target = target,
+                        Rule = rule
                     });
         }
     }
@@ -65,8 +64,8 @@ public static class ReportUtils {
     /// The local time stamp down to hundredths of a second keeps repeated runs of one test from
     /// sharing a file name.
     /// </summary>
-    public static string GetHtmlReportFileName(string first) {
-        return MakeValidFileName(first + "-" + DateTime.Now.ToString("yyyy-MM-dd_HHmmssff") + "_report.html");
+    public static string GetHtmlReportFileName(string testName) {
+        return MakeValidFileName(testName + "-" + DateTime.Now.ToString("yyyy-MM-dd_HHmmssff") + "_report.html");
     }
 
     /// <summary>

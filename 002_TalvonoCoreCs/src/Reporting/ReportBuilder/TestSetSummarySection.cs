@@ -33,7 +33,7 @@ public class TestSetSummarySection : IReportSection {
         table.AddColumn("Address");
         table.AddColumn("Report");
         foreach (var status in statuses)
-            if (status.status == "Unknown") {
+            if (status.status == ReportStatus.Unknown) {
                 table.AddRow(builder.ItemFactory.CreateString(status.testName, sb),
                     builder.ItemFactory.CreateString(ReportUtils.PrintTimeSpan(status.elapsed), sb),
                     builder.ItemFactory.CreateString(status.status, sb),

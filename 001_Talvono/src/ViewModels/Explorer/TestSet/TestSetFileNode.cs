@@ -44,10 +44,10 @@ public class TestSetFileNode : FileNode
 
         var clientRootNode = this.FindParentNode<TestSetRootNode>();
 
-        var rsp = share.ShareFilesTestSets(Io, zipFile, [FullPath], clientRootNode.Client);
-        if (rsp.IsOk)
+        var result = share.ShareFilesTestSets(Io, zipFile, [FullPath], clientRootNode.Client);
+        if (result.IsOk)
             Io.Log.Info($"Export created: {zipFile}");
         else
-            Io.Log.Error(rsp.ErrorValue);
+            Io.Log.Error(result.ErrorValue);
     }
 }

@@ -31,11 +31,11 @@ public class TestSetFolderNode : FolderNode
         if (string.IsNullOrEmpty(zipFile)) return;
 
         var parentNode = this.FindParentNode<TestSetRootNode>();
-        var rsp = share.ShareFoldersTestSets(Io, zipFile, [FullPath], parentNode.Client);
-        if (rsp.IsOk)
+        var result = share.ShareFoldersTestSets(Io, zipFile, [FullPath], parentNode.Client);
+        if (result.IsOk)
             Io.Log.Info($"Export created: {zipFile}");
         else
-            Io.Log.Error(rsp.ErrorValue);
+            Io.Log.Error(result.ErrorValue);
     }
 
     /// <summary>

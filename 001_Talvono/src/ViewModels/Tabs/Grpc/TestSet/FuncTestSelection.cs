@@ -107,10 +107,8 @@ public class FuncTestSelection : ViewModelBase
         ClientTypeFSharpResult = Core.Instance.jsonSelectObject<string>("$.TestInput.ClientType", content);
         MethodFSharpResult = Core.Instance.jsonSelectObject<string>("$.TestInput.Method", content);
 
-        var name = Core.Instance.jsonSelectObject<string>("$.Details.Name", content);
-        Name = name.ResultValue;
-        var desc = Core.Instance.jsonSelectObject<string>("$.Details.Description", content);
-        Description = desc.ResultValue;
+        Name = Core.Instance.jsonSelectObject<string>("$.Details.Name", content).ResultValue;
+        Description = Core.Instance.jsonSelectObject<string>("$.Details.Description", content).ResultValue;
     }
 
     public string FileName => Path.GetFileName(_file);

@@ -51,8 +51,7 @@ public class GrpcTestSetHostViewModel : ViewModelBase
         _name = "";
         _description = "";
         // Must run before AutoComplete is built, which reads the client path.
-        var tsr = node.FindParentNode<TestSetRootNode>();
-        _client = tsr.Client;
+        _client = node.FindParentNode<TestSetRootNode>().Client;
 
 
         StartCommand = CreateCommand(OnStart);
@@ -190,20 +189,20 @@ public class GrpcTestSetHostViewModel : ViewModelBase
             var res = results[i];
             // Results are matched back by file path, which is unique in the set because adds
             // reject duplicates.
-            var ftvm = Selections.First(t => t.File == res.TestArg.File);
+            var selection = Selections.First(t => t.File == res.TestArg.File);
 
-            ftvm.Results = new TestResultsViewModel();
+            selection.Results = new TestResultsViewModel();
 
-            if (res.IsUnary) ftvm.Results.Init(res.Unary);
+            if (res.IsUnary) selection.Results.Init(res.Unary);
 
-            if (res.IsServerStreaming) ftvm.Results.Init(res.ServerStreaming);
+            if (res.IsServerStreaming) selection.Results.Init(res.ServerStreaming);
 
-            if (res.IsClientStreaming) ftvm.Results.Init(res.ClientStreaming);
+            if (res.IsClientStreaming) selection.Results.Init(res.ClientStreaming);
 
-            if (res.IsDuplexStreaming) ftvm.Results.Init(res.DuplexStreaming);
+            if (res.IsDuplexStreaming) selection.Results.Init(res.DuplexStreaming);
 
-            ftvm.StatusDescription =
-                $"Pass:{ftvm.Results.PassCount}, Failed:{ftvm.Results.FailedCount}, Ignored:{ftvm.Results.IgnoredCount}";
+            selection.StatusDescription =
+                $"Pass:{selection.Results.PassCount}, Failed:{selection.Results.FailedCount}, Ignored:{selection.Results.IgnoredCount}";
         }
 
         // Runs after every result is attached, because the summary counts tests with no results as
@@ -285,8 +284,7 @@ public class GrpcTestSetHostViewModel : ViewModelBase
     /// </summary>
     public void Init()
     {
-        var tsr = _node.FindParentNode<TestSetRootNode>();
-        _client = tsr.Client;
+        _client = _node.FindParentNode<TestSetRootNode>().Client;
 
         var tsDetailsResult = getTestSetDetails(Io, _node.FullPath);
         if (tsDetailsResult.IsOk)
@@ -350,9 +348,9 @@ public class GrpcTestSetHostViewModel : ViewModelBase
         private async Task<IEnumerable<object>> PopulateFuncTestList(string text, CancellationToken token)
         {
             var names = new List<string>();
-            foreach (var tg in getFuncTests(Io, _clientPath))
+            foreach (var test in getFuncTests(Io, _clientPath))
             {
-                var name = await Task.Run(() => Io.File.ReadAllText(tg.TestFile).Then(json =>
+                var name = await Task.Run(() => Io.File.ReadAllText(test.TestFile).Then(json =>
                     Core.Instance.jsonSelectObject<string>("$.Details.Name", json)), token);
                 if (name.IsOk) names.Add(name.ResultValue);
             }

@@ -88,15 +88,15 @@ public class TestSetSummaryResultsViewModel : ViewModelBase
 
         AllResults.Clear();
 
-        foreach (var ftr in testSelectionsWithResult)
-            AllResults.Add(ftr.Results);
+        foreach (var selection in testSelectionsWithResult)
+            AllResults.Add(selection.Results);
 
         // Tests without results get an empty named entry so each test in the set shows up in the
         // list.
-        foreach (var ftr in testSelections.Where(t => t.Results == null))
+        foreach (var selection in testSelections.Where(t => t.Results == null))
         {
-            ftr.Results = new TestResultsViewModel { Name = ftr.Name} ;
-            AllResults.Add(ftr.Results);
+            selection.Results = new TestResultsViewModel { Name = selection.Name} ;
+            AllResults.Add(selection.Results);
         }
     }
 
